@@ -1,4 +1,3 @@
-using Objs;
 using System;
 using System.Collections;
 using UnityEngine;
