@@ -164,7 +164,7 @@ public class BallThrowUI : SingletonCustom<BallThrowUI>
         // target to compare against.
         randomBlurredFinPos = new Vector3(UnityEngine.Random.Range(-blurredValue.x, blurredValue.x), UnityEngine.Random.Range(-blurredValue.y, blurredValue.y), 0);
 
-        if (SingletonCustom<MainStageManager>.Instance.DistanceType == MainCourstUpdate.DISTANCE_TYPE.FAR)
+        if (SingletonCustom<MainStageManager>.Instance.DistanceType == GameDataParams.DistanceType.FAR)
         {
             randomBlurredFinPos *= blurredNearMag;
         }
@@ -520,7 +520,7 @@ public class BallThrowUI : SingletonCustom<BallThrowUI>
                 // A new wobble target is drawn once every blurredTimeLimit seconds. On a far stage
                 // it is shrunk to 0.6 times its size.
                 Vector3 tmpVec = new Vector3(UnityEngine.Random.Range(-blurredValue.x, blurredValue.x), UnityEngine.Random.Range(-blurredValue.y, blurredValue.y), 0);
-                if (SingletonCustom<MainStageManager>.Instance.DistanceType == MainCourstUpdate.DISTANCE_TYPE.FAR)
+                if (SingletonCustom<MainStageManager>.Instance.DistanceType == GameDataParams.DistanceType.FAR)
                 {
                     tmpVec *= blurredNearMag;
                 }

@@ -40,7 +40,7 @@ public class MainTarget : TargetScript
 		SingletonCustom<ScoreManager>.Instance.SetScore
 		(
 			SingletonCustom<MainPlayerManager>.Instance.NowMemberNo,
-			SingletonCustom<MainGameManager>.Instance.PlayShotNo,
+			GameSaveData.CheckSelectGameMode(GameSaveData.MainGameMode.REAL_TIME) ? SingletonPhoton<RealTimeGameManager>.Instance.PlayShotNo : SingletonCustom<MainGameManager>.Instance.PlayShotNo,
 			SingletonCustom<MainPlayerManager>.Instance.NowThrowNo,
 			targetList[scoreIdx].score,
 			SingletonPhoton<MainBallManager>.Instance.IsGutter

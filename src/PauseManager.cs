@@ -144,7 +144,7 @@ public class PauseManager : SingletonCustom<PauseManager> {
                 }
 
                 scoreBoardList.Add((Instantiate(Resources.Load("UI/ScoreBoard/" + path),scoreBoardAnchor.position, Quaternion.identity, scoreBoardAnchor) as GameObject).GetComponent<ScoreBoard>());
-                scoreBoardList[i].Init(SingletonCustom<MainGameManager>.Instance.ShotNum, SingletonCustom<MainPlayerManager>.Instance.MemberOlder[i], SingletonCustom<MainGameManager>.Instance.ShotNum);
+                scoreBoardList[i].Init(SingletonCustom<MainGameManager>.Instance.ShotNum, SingletonCustom<MainPlayerManager>.Instance.MemberOlder[i], SingletonCustom<MainGameManager>.Instance.ShotNum, false);
             }
         }
 
@@ -231,7 +231,7 @@ public class PauseManager : SingletonCustom<PauseManager> {
             for (int i = 0; i < SingletonCustom<MainPlayerManager>.Instance.MemberNum; i++)
             {
                 scoreBoardList.Add((Instantiate(Resources.Load("UI/ScoreBoard/ScoreBoard"), scoreBoardAnchor.position, Quaternion.identity, scoreBoardAnchor) as GameObject).GetComponent<ScoreBoard>());
-                scoreBoardList[i].Init(SingletonCustom<MainGameManager>.Instance.ShotNum, SingletonCustom<MainPlayerManager>.Instance.MemberOlder[i], SingletonCustom<MainGameManager>.Instance.ShotNum);
+                scoreBoardList[i].Init(SingletonCustom<MainGameManager>.Instance.ShotNum, SingletonCustom<MainPlayerManager>.Instance.MemberOlder[i], SingletonCustom<MainGameManager>.Instance.ShotNum, false);
             }
         }
 

@@ -90,7 +90,7 @@ public class RealTimeGameManager : SingletonPhoton<RealTimeGameManager>
     float cameraInterval = 0;
 
     /// <summary>
-    /// Set when a turn times out, but it is not read anywhere in this class.
+    /// Set when a turn times out; the time-over result is sent with it.
     /// </summary>
     bool noThrowFlg = false;
 
@@ -366,9 +366,11 @@ public class RealTimeGameManager : SingletonPhoton<RealTimeGameManager>
                         SingletonCustom<MainStageManager>.Instance.SetCameraMoveStartData();
                         noThrowFlg = true;
                         SingletonCustom<BallThrowUI>.Instance.SetActiveThrowArrow(false, false);
+                        ChangeState((int)GameStateType.THROW_RESULT, null, false, noThrowFlg);
+                        punFlg = true;
                     }
                     // Stopping the count makes TimeOut() return false from the next frame on, so
-                    // this block runs once per timeout. The state itself stays THROW_WAIT here.
+                    // this block runs once per timeout.
                     SingletonCustom<TimeManager>.Instance.CountEnd();
                 }
 
@@ -397,6 +399,7 @@ public class RealTimeGameManager : SingletonPhoton<RealTimeGameManager>
                     {
                         //矢のブルブル開始
                         SingletonPhoton<MainBallManager>.Instance.GetNowTurnBowAndArrow().StartArrowShake();
+                        ChangeState((int)GameStateType.THROW_RESULT);
                         //フラグを台無しにする
                         punFlg = true;
                     }

@@ -353,6 +353,18 @@ public class RealTimeResultManager : Photon.PunBehaviour
     void Update()
     {
         btnClickInterval -= Time.deltaTime;
+
+        //次の画面に飛ぶカウントダウン.
+        if (timeStartFlg && !timeUpFlg)
+        {
+            time -= Time.deltaTime;
+            remainingTime.SetNumber(Mathf.CeilToInt(Mathf.Max(time, 0f)).ToString());
+            if (time <= 0)
+            {
+                timeUpFlg = true;
+                StartCoroutine(rematchFlg ? Rematch() : End());
+            }
+        }
 	}
     
     //プレイヤー情報アップデート
@@ -538,6 +550,7 @@ public class RealTimeResultManager : Photon.PunBehaviour
     //レイヤー終了時処理
     private void ReturnScene()
     {
+        ClickTitleButton();
     }
 
     //LINEボタン.

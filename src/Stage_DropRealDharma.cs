@@ -96,7 +96,7 @@ public class Stage_DropRealDharma : MonoBehaviour
                     {
                         // Angles are saved only once the turn is complete, so the shuffle starts
                         // from the turned-away pose.
-                        _objShuffle.SaveTargetsAngles();
+                        _objShuffle.SaveTargetsAngles(true);
                         _oldTime = Time.time;
                         _mode = Mode.DELAY;
                     }

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The real-time room match (J20): ROOM_MATCH and REAL_TIME_GAME as SceneManager builds their layers,
+// over the Photon stand-in: one client, the master (player ID 1). Another player's seat arrives as
+// its client's AddPlayer RPC would; that player is not in the room when the match starts.
+[Collection("Engine")]
+public class RoomMatchTests
+{
+    public RoomMatchTests()
+    {
+        EngineHost.Reset();
+        PhotonNetwork.Disconnect();
+        StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
+    }
+
+    [Fact]
+    public void AFullRoomStartsTheMatchTheSeatWhosePlayerIsGoneIsSkippedAndBackLeaves()
+    {
+        var scenes = RoomScene.Open();
+        var room = RoomScene.Enter();
+        var rows = UnityEngine.Object.FindObjectOfType<PlayerList_RoomMatch>().playerList;
+        Assert.Equal("Me", EngineHost.GetField<TextMesh>(rows[0], "nameText").text);
+        Assert.True(EngineHost.GetField<GameObject>(rows[1], "emptyObj").activeSelf);
+        Assert.False(rows[2].gameObject.activeSelf);
+
+        room.photonView.RPC("AddPlayer", PhotonTargets.AllBuffered, 2, "Rival", "", 0);
+        var game = RoomScene.WaitForMatch(null);
+        Assert.Equal(2, SingletonCustom<MainPlayerManager>.Instance.MemberNum);
+        Assert.Equal(1, Scene_RoomMatch.PlayerMax);
+        Assert.False(Scene_RoomMatch.playerDataList[1].connect);
+        Assert.False(PhotonNetwork.room.IsOpen);
+
+        // Two arrows in the first round, one in the last: always this seat, never the rival's.
+        var balls = SingletonPhoton<MainBallManager>.Instance;
+        for (int shot = 0; shot < 3; shot++)
+        {
+            Assert.True(EngineHost.RunUntil(() => game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT)
+                                                 && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f));
+            Assert.Equal(0, SingletonCustom<MainPlayerManager>.Instance.NowMemberNo);
+            balls.NowTurnBallThrow(Vector3.forward, 0f, GameDataParams.ThrowType.STRAIGHT);
+            EngineHost.Run(0.5f);
+        }
+        Assert.True(EngineHost.RunUntil(() => SingletonCustom<GameUiManager>.Instance.IsShowResult, 10f));
+        var scores = SingletonCustom<ScoreManager>.Instance;
+        Assert.Equal(0, scores.GetScoreData(0).frameList[1].GetScore(0));
+        Assert.Equal(-1, scores.GetScoreData(1).frameList[0].GetScore(0));
+
+        EngineHost.Run(1f);
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.TITLE)));
+        Assert.False(PhotonNetwork.connected);
+    }
+
+    [Fact]
+    public void TurnsThatRunOutOfTimeAreFoulsThreeDisqualifyAndARematchStartsTheNextMatch()
+    {
+        RoomScene.Open();
+        var room = RoomScene.Enter();
+        // The host starts before the second seat is taken.
+        room.ClickStart();
+        var game = RoomScene.WaitForMatch(null);
+        Assert.Equal(1, SingletonCustom<MainPlayerManager>.Instance.MemberNum);
+
+        var scores = SingletonCustom<ScoreManager>.Instance;
+        for (int foul = 1; foul <= 3; foul++)
+        {
+            Assert.True(EngineHost.RunUntil(() => scores.GetFoulCnt(0) == foul, 10f));
+            Assert.Equal(foul == 3, scores.IsDisqualification(0));
+        }
+        Assert.True(EngineHost.RunUntil(() => SingletonCustom<GameUiManager>.Instance.IsShowResult, 10f));
+
+        EngineHost.Run(1f);
+        UnityEngine.Object.FindObjectOfType<RealTimeResultManager>().ClickRetryButton();
+        EngineHost.Frame();
+        Assert.True(Scene_RoomMatch.playerDataList[0].rematch);
+        // After the countdown the players who asked for it play again.
+        var next = RoomScene.WaitForMatch(game);
+        Assert.Equal(0, SingletonCustom<ScoreManager>.Instance.GetFoulCnt(0));
+        Assert.False(Scene_RoomMatch.playerDataList[0].rematch);
+        Assert.Equal(1, Scene_RoomMatch.PlayerMax);
+    }
+}
+
+/// <summary>
+/// Scene_Main with the ROOM_MATCH layer (two seats, the seat rows, the room ID field) and the
+/// REAL_TIME_GAME layer (its managers, a lane 10.5 long and ten pins), and what they load from
+/// Resources (the bow "BowlingBall_RT", the throw UI, score boards, the result screen).
+/// </summary>
+static class RoomScene
+{
+    public static SceneManager Open()
+    {
+        GameSaveData.SetSelectGameMode(GameSaveData.MainGameMode.REAL_TIME);
+        GameSaveData.SetPlayShotNum(0);
+        GameSaveData.SetSelectStageNo(0);
+        PlayerPrefs.SetString("PREF_MY_NAME", "Me");
+        RegisterPrefabs();
+
+        var main = new GameObject("Scene_Main");
+        main.SetActive(false);
+        var scenes = MatchScene.Add<SceneManager>(main, "SceneManager");
+        var layers = new GameObject[Enum.GetValues(typeof(SceneManager.SceneType)).Length];
+        layers[(int)SceneManager.SceneType.ROOM_MATCH] = RoomLayer();
+        layers[(int)SceneManager.SceneType.REAL_TIME_GAME] = GameLayer();
+        EngineHost.SetField(scenes, "layerPrefab", layers);
+        MatchScene.Add<AudioManager>(main, "AudioManager");
+        MatchScene.Add<AdManager>(main, "AdManager");
+        MatchScene.Wired<DM>(main, "DM");
+        MatchScene.Add<TouchManager>(main, "TouchManager");
+        MatchScene.Add<StageListManager>(main, "StageListManager").objNameList = new List<string> { "弓道場A" };
+        var list = MatchScene.Add<BowAndArrowListManager>(main, "BowAndArrowListManager");
+        list.bowMeshList = new List<Mesh> { new Mesh() };
+        list.stringMeshList = new List<Mesh> { new Mesh() };
+        list.arrowMeshList = new List<Mesh> { new Mesh() };
+        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
+        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
+
+        main.SetActive(true);
+        EngineHost.RunUntil(() => !scenes.GetFadeFlg());
+        scenes.NextScene(SceneManager.SceneType.ROOM_MATCH);
+        EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.ROOM_MATCH) && !scenes.GetFadeFlg());
+        return scenes;
+    }
+
+    /// <summary>Presses "enter" with no room ID (a new room) and waits until this seat is taken.</summary>
+    public static Scene_RoomMatch Enter()
+    {
+        var room = UnityEngine.Object.FindObjectOfType<Scene_RoomMatch>();
+        room.ClickEnterRoom();
+        Assert.True(EngineHost.RunUntil(() => Scene_RoomMatch.playerDataList.Count == 1, 2f));
+        EngineHost.Frame();
+        return room;
+    }
+
+    /// <summary>Waits for a match other than _previous to reach this seat's first aim.</summary>
+    public static RealTimeGameManager WaitForMatch(RealTimeGameManager _previous)
+    {
+        Assert.True(EngineHost.RunUntil(() =>
+        {
+            var game = SingletonPhoton<RealTimeGameManager>.Instance;
+            return game != null && game != _previous && game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT);
+        }, 45f));
+        // The master's start signal repeats until the first one lands; let them all land.
+        EngineHost.Run(1f);
+        return SingletonPhoton<RealTimeGameManager>.Instance;
+    }
+
+    static GameObject RoomLayer()
+    {
+        var layer = EngineHost.CreatePrefab("Scene_RoomMatch");
+        layer.AddComponent<PhotonView>();
+        var room = layer.AddComponent<Scene_RoomMatch>();
+        MatchScene.Wire(room);
+        EngineHost.SetField(room, "roomSize", 2);
+        var list = MatchScene.Add<PlayerList_RoomMatch>(layer, "PlayerList");
+        list.playerList = new PlayerListData_RoomMatch[4];
+        for (int i = 0; i < list.playerList.Length; i++)
+        {
+            list.playerList[i] = MatchScene.Wired<PlayerListData_RoomMatch>(list.gameObject, "Seat" + i);
+        }
+        EngineHost.SetField(room, "playerList", list);
+        return layer;
+    }
+
+    static GameObject GameLayer()
+    {
+        var layer = EngineHost.CreatePrefab("Scene_RealTimeGame");
+        layer.AddComponent<Scene_RealTimeGame>();
+        MatchScene.Add<RealTimeGameManager>(layer, "RealTimeGameManager").gameObject.AddComponent<PhotonView>();
+
+        var stage = MatchScene.Add<MainStageManager>(layer, "MainStageManager");
+        var lane = MatchScene.Child(layer, "Lane").AddComponent<BoxCollider>();
+        lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
+        lane.size = new Vector3(2f, 0.5f, 10.5f);
+        var approach = MatchScene.Child(layer, "Approach").AddComponent<BoxCollider>();
+        approach.enabled = false;
+        EngineHost.SetField(stage, "laneCollider", new MainStageManager.LaneCollider { center = lane, approach = approach });
+        var cameraRoot = MatchScene.Child(layer, "CameraRoot").transform;
+        cameraRoot.position = new Vector3(0f, 2f, -3f);
+        EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
+        EngineHost.SetField(stage, "stageCamera", MatchScene.Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>());
+        stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f) };
+        MatchScene.Wire(stage);
+
+        MatchScene.Add<MainPlayerManager>(layer, "MainPlayerManager");
+        var balls = MatchScene.Add<MainBallManager>(layer, "MainBallManager");
+        var anchor = MatchScene.Child(layer, "BallAnchor").transform;
+        anchor.position = new Vector3(0f, 1f, 0f);
+        EngineHost.SetField(balls, "createAnchor", anchor);
+        MatchScene.Wire(balls);
+
+        var ui = MatchScene.Add<GameUiManager>(layer, "GameUiManager");
+        EngineHost.SetField(ui, "turnProduction", MatchScene.Wired<TurnProduction>(layer, "TurnProduction"));
+        EngineHost.SetField(ui, "timeOverProduction", MatchScene.Wired<TimeOverProduction>(layer, "TimeOverProduction"));
+        EngineHost.SetField(ui, "helpBalloon", MatchScene.Wired<HelpBalloon>(layer, "HelpBalloon"));
+        MatchScene.Wire(ui);
+        MatchScene.Wired<ScoreManager>(layer, "ScoreManager");
+        MatchScene.Wired<TimeManager>(layer, "TimeManager");
+        MatchScene.Wired<IconMessageManager>(layer, "IconMessageManager");
+
+        // The pins the match waits for: ten per player in the room.
+        for (int i = 0; i < 10; i++)
+        {
+            var pin = MatchScene.Add<BowlingPinScript>(layer, "Pin" + i);
+            pin.gameObject.AddComponent<PhotonView>();
+            pin.gameObject.AddComponent<MeshRenderer>();
+            EngineHost.SetField(pin, "obj", MatchScene.Child(pin.gameObject, "Obj"));
+        }
+        return layer;
+    }
+
+    static void RegisterPrefabs()
+    {
+        var stage = EngineHost.CreatePrefab("Stage");
+        EngineHost.SetField(stage.AddComponent<StageData>(), "nameText", "弓道場A");
+        EngineHost.RegisterResource("Stage/弓道場A", stage);
+
+        var ball = MatchScene.BowAndArrowPrefab();
+        ball.AddComponent<PhotonView>();
+        EngineHost.RegisterResource("BowlingBall_RT", ball);
+        EngineHost.RegisterResource("UI/BallThrowUI", MatchScene.WiredPrefab<BallThrowUI>("BallThrowUI"));
+        EngineHost.RegisterResource("UI/ScoreBoard/ScoreBoard", MatchScene.WiredPrefab<ScoreBoard>("ScoreBoard"));
+        EngineHost.RegisterResource("UI/ScoreBoard/ScoreFrame", MatchScene.WiredPrefab<ScoreFrame>("ScoreFrame"));
+        var miss = EngineHost.CreatePrefab("MissEffect");
+        EngineHost.SetField(miss.AddComponent<ThrowResultEffect>(), "EFFECT_TIME", 0.2f);
+        EngineHost.RegisterResource("MissEffect", miss);
+
+        var result = MatchScene.WiredPrefab<RealTimeResultManager>("RealTimeResultManager");
+        result.AddComponent<PhotonView>();
+        EngineHost.RegisterResource("RealTimeResultManager", result);
+        var rank = MatchScene.WiredPrefab<RealTimeResultPlayerRank>("RealTimeResultPlayerRank");
+        var row = rank.GetComponent<RealTimeResultPlayerRank>();
+        EngineHost.GetField<tk2dSpriteController>(row, "rank").TextureName = "rank_0";
+        EngineHost.SetField(row, "UserDataFrame", MatchScene.Wired<UserDataFrame>(rank, "UserDataFrame"));
+        EngineHost.RegisterResource("RealTimeResultPlayerRank", rank);
+    }
+}
