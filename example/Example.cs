@@ -20,6 +20,7 @@ public static class Example
         tk2dSprite fade = new GameObject("Fade").AddComponent<tk2dSprite>();
         EngineHost.SetField(new GameObject("Scene_Blank").AddComponent<Scene_Blank>(), "spFade", fade);
         new GameObject("AudioManager").AddComponent<AudioManager>();
+        new GameObject("NiftyNetwork").AddComponent<NiftyNetwork>();
 
         string shown = "";
         float titleTime = -1.0f;
@@ -61,7 +62,16 @@ public static class Example
         new GameObject("DM").AddComponent<DM>();
         new GameObject("AdManager").AddComponent<AdManager>();
         new GameObject("HouseAdManager").AddComponent<HouseAdManager>();
-        new GameObject("CharacterManager").AddComponent<CharacterManager>();
+
+        GameObject chara = new GameObject("CharacterManager");
+        CharacterManager characterManager = chara.AddComponent<CharacterManager>();
+        GameObject charaRoot = Child(chara, "Chara");
+        EngineHost.SetField(characterManager, "charaRoot", charaRoot);
+        EngineHost.SetField(characterManager, "charaSprite", Sprite<tk2dSpriteController>(charaRoot, "Sprite"));
+        EngineHost.SetField(characterManager, "effectObj", Child(charaRoot, "Effect"));
+        GameObject word = Child(charaRoot, "Word");
+        EngineHost.SetField(characterManager, "wordObj", word);
+        EngineHost.SetField(characterManager, "wordText", Child(word, "Text").AddComponent<TextMesh>());
 
         GameObject[] layers = new GameObject[Enum.GetValues(typeof(SceneManager.SceneType)).Length];
         layers[(int)SceneManager.SceneType.TITLE] = TitleLayer();

@@ -98,7 +98,7 @@ public class DM : SingletonCustom<DM>
             buttonPrefab.mText = CreateChild("Text", button.transform).AddComponent<TextMeshPro>();
             GameObject texture = CreateChild("Texture", button.transform);
             texture.AddComponent<tk2dSlicedSprite>().dimensions = new Vector2(220.0f, 90.0f);
-            texture.AddComponent<tk2dSlicedController>();
+            buttonPrefab.mTexture = texture.AddComponent<tk2dSlicedController>();
         }
 
         defSize = dialogFrame.dimensions;

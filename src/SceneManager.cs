@@ -64,7 +64,7 @@ public class SceneManager : SingletonCustom<SceneManager>
         // CloseComplete once it has closed.
         if (Input.GetKeyDown(KeyCode.Escape) && !isFade && layerList.Count > 0)
         {
-            GetNowLayerCloseCallBack()(LayerCloseType.NORMAL); CloseComplete();
+            GetNowLayerCloseCallBack()(LayerCloseType.NORMAL);
         }
     }
 

@@ -69,7 +69,7 @@ public class StateBaseClass : MonoBehaviourExtension
 
     protected void Update()
     {
-        if (pauseLevel == PAUSE_LEVEL.ALL)
+        if (pauseLevel != PAUSE_LEVEL.NONE)
         {
             return;
         }

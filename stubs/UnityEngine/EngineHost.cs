@@ -154,6 +154,10 @@ namespace UnityEngine
         internal static void LoadScene(string name)
         {
             LoadedScenes.Add(name);
+            // A single-mode load: the old scene's root objects go, but for those kept by DontDestroyOnLoad.
+            foreach (var go in objects.ToArray())
+                if (!go.isAsset && go.transform.parent == null && !go.dontDestroyOnLoad
+                    && !go.GetComponents<Component>().Any(c => c.dontDestroyOnLoad)) Object.DestroyImmediate(go);
             if (scenes.TryGetValue(name, out var load)) load();
         }
 

@@ -15,7 +15,6 @@ public class MatchTests
     {
         EngineHost.Reset();
         StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
-        UnityEngine.Random.InitState(6);
     }
 
     [Fact]
@@ -455,7 +454,7 @@ sealed class MatchScene
             return _type == typeof(GameObject) ? (UnityEngine.Object)go : go.transform;
         }
         bool engine = _type.Assembly == typeof(MonoBehaviour).Assembly || _type.Assembly == typeof(tk2dBaseSprite).Assembly;
-        if (!typeof(Component).IsAssignableFrom(_type) || _type.IsAbstract || !engine && !WIRED_GAME_TYPES.Contains(_type) || _type == typeof(tk2dSpriteCollectionData))
+        if (!typeof(Component).IsAssignableFrom(_type) || _type.IsAbstract || !engine && !WIRED_GAME_TYPES.Contains(_type))
         {
             return null;
         }
