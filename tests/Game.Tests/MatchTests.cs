@@ -82,7 +82,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void RingsGoByDistanceMissesScoreZeroThreeFoulsDisqualifyAndTheGameEndsAfterTheLastRound()
+    public void RingsGoByDistanceTheWindIsTheCpusMissesScoreZeroThreeFoulsDisqualifyAndTheGameEndsAfterTheLastRound()
     {
         var rings = new GameObject("Rings").AddComponent<MainTarget>();
         rings.targetList = new[] { Ring(0.1f, 10), Ring(0.3f, 5), Ring(0.6f, 1) };
@@ -94,12 +94,23 @@ public class MatchTests
         var game = SingletonCustom<MainGameManager>.Instance;
         var scores = SingletonCustom<ScoreManager>.Instance;
 
+        // Aimed as the CPU aims, off the wind drift MainGameManager.GetWindDistance expects: a
+        // strong side wind carries the arrow onto the centre (uncorrected it would drift 0.02).
+        scene.WaitForAim();
+        SingletonCustom<MainStageManager>.Instance.SetWindSpeed(8f);
+        SingletonCustom<MainStageManager>.Instance.SetWindDir(Vector3.right);
+        var bow = scene.Balls.GetNowTurnBowAndArrow();
+        var data = bow.GetBestThrowData(false);
+        float hitTime = (MatchScene.TARGET_Z - bow.GetArrowPos().z) / data.velocity.z;
+        data.velocity -= Vector3.right * game.GetWindDistance(bow, data) / hitTime;
+        bow.Throw(data);
+        game.BallThrow();
+        Assert.True(EngineHost.RunUntil(() => scene.Score(0, 0) >= 0, 5f));
+        Assert.Equal(10, scene.Score(0, 0));
+
         // Wide of the target: the arrow falls past the lane end.
         scene.ShootWhenAiming(new Vector2(1.5f, 0f));
-        Assert.True(EngineHost.RunUntil(() => scene.Balls.CheckBallState(MainBallManager.BallState.HOLE) && scene.Score(0, 0) == 0, 5f));
-        // Low: the arrow stops in the desk.
-        scene.ShootWhenAiming(new Vector2(0f, -0.8f));
-        Assert.True(EngineHost.RunUntil(() => scene.Balls.CheckBallState(MainBallManager.BallState.STOP) && scene.Score(1, 0) == 0, 5f));
+        Assert.True(EngineHost.RunUntil(() => scene.Balls.CheckBallState(MainBallManager.BallState.HOLE) && scene.Score(1, 0) == 0, 5f));
 
         scores.AddFoulCnt(1);
         scores.AddFoulCnt(1);
@@ -108,11 +119,11 @@ public class MatchTests
         Assert.True(scores.IsDisqualification(1));
         Assert.False(game.CheckGameEnd());
 
-        // Player 2 is out, so player 1 shoots the last round alone and the game is over.
-        scene.ShootWhenAiming(Vector2.zero);
+        // Low: the arrow stops in the desk. Player 2 is out, so this last-round shot ends the game.
+        scene.ShootWhenAiming(new Vector2(0f, -0.8f));
+        Assert.True(EngineHost.RunUntil(() => scene.Balls.CheckBallState(MainBallManager.BallState.STOP) && scene.Score(0, 1) == 0, 5f));
         scene.RunToResult();
         Assert.Equal(1, game.PlayShotNo);
-        Assert.Equal(10, scene.Score(0, 1));
         Assert.Equal(-1, scene.Score(1, 1));
         Assert.True(game.CheckGameEnd());
     }
@@ -288,6 +299,10 @@ sealed class MatchScene
             var effect = EngineHost.CreatePrefab(name);
             EngineHost.SetField(effect.AddComponent<ThrowResultEffect>(), "EFFECT_TIME", 0.2f);
             EngineHost.RegisterResource(name, effect);
+        }
+        foreach (var name in new[] { "WinEffect", "DrawEffect", "LoseEffect" })
+        {
+            EngineHost.RegisterResource("Effect/Result/" + name, EngineHost.CreatePrefab(name));
         }
         var gameSet = EngineHost.CreatePrefab("GameSetEffect");
         EngineHost.SetField(gameSet.AddComponent<GameSetEffect>(), "text", new GameObject[0]);

@@ -10,7 +10,7 @@ using Xunit;
 // The online battle (全国遠征): Scene_Main's managers with NiftyNetwork on the boot object, the
 // ONLINE_BATTLE layer built from its prefab on every entry, and the NCMB stand-in as the server.
 [Collection("Engine")]
-public class OnlineTests
+public class OnlineTests : IDisposable
 {
     public OnlineTests()
     {
@@ -18,7 +18,12 @@ public class OnlineTests
         NCMBServer.Reset();
         NCMBServer.Clock = () => new DateTime(2024, 5, 1, 12, 0, 0);
         StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
-        UnityEngine.Random.InitState(3);
+    }
+
+    // The server is not the engine's: leave it as other tests expect it.
+    public void Dispose()
+    {
+        NCMBServer.Reset();
     }
 
     [Fact]
@@ -116,7 +121,7 @@ public class OnlineTests
         OnlineScene.Seed("あ", 5, 0, 0, _dailyWin: 5);
         OnlineScene.Seed("い", 9, 0, 0, _dailyWin: 9);
         OnlineScene.Seed("きのう", 20, 0, 0, _dailyWin: 20, _dailyDate: "20240430");
-        OnlineScene.SignedIn(OnlineScene.Seed("わたし", 7, 0, 0, _dailyWin: 7));
+        OnlineScene.SignedIn(OnlineScene.Seed("わたし", 0, 0, 0, _dailyWin: 7));
         var scene = OnlineScene.Open();
 
         scene.Get<OnlineMain>().ClickRanking();
@@ -237,7 +242,7 @@ sealed class OnlineScene
 
         // The title list's row template, and the ranking list: rows made when it starts, so hidden.
         var achieve = made.OfType<OnlineAchieveList>().Single();
-        achieve.ProfileColor = new[] { Color.yellow, Color.white, Color.gray };
+        achieve.ProfileColor = new[] { Color.yellow, Color.white, Color.black };
         made.Add(Child(achieve.gameObject, "Row").AddComponent<OnlineAchieveBase>());
         made.Last().gameObject.SetActive(false);
         var ranking = made.OfType<OnlineRanking>().Single();

@@ -38,9 +38,9 @@ public class RoomMatchTests
         for (int shot = 0; shot < 3; shot++)
         {
             Assert.True(EngineHost.RunUntil(() => game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT)
-                                                 && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f));
+                                                 && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f), "DBG shot " + shot + " " + game.GameState + " pno " + game.PlayShotNo + " mem " + SingletonCustom<MainPlayerManager>.Instance.NowMemberNo + " thr " + SingletonCustom<MainPlayerManager>.Instance.NowThrowNo + "\n" + string.Join("\n", EngineHost.Log.GetRange(Math.Max(0, EngineHost.Log.Count - 15), Math.Min(15, EngineHost.Log.Count))));
             Assert.Equal(0, SingletonCustom<MainPlayerManager>.Instance.NowMemberNo);
-            balls.NowTurnBallThrow(Vector3.forward, 0f, GameDataParams.ThrowType.STRAIGHT);
+            balls.NowTurnBallThrow(new Vector3(0.2f, 0f, 1f), 0f, GameDataParams.ThrowType.STRAIGHT);
             EngineHost.Run(0.5f);
         }
         Assert.True(EngineHost.RunUntil(() => SingletonCustom<GameUiManager>.Instance.IsShowResult, 10f));
@@ -144,7 +144,7 @@ static class RoomScene
         {
             var game = SingletonPhoton<RealTimeGameManager>.Instance;
             return game != null && game != _previous && game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT);
-        }, 45f));
+        }, 45f), string.Join("\n", EngineHost.Log.GetRange(Math.Max(0, EngineHost.Log.Count - 30), Math.Min(30, EngineHost.Log.Count))));
         // The master's start signal repeats until the first one lands; let them all land.
         EngineHost.Run(1f);
         return SingletonPhoton<RealTimeGameManager>.Instance;
@@ -187,6 +187,11 @@ static class RoomScene
         stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f) };
         MatchScene.Wire(stage);
 
+        // The target the camera work follows: MainGameManager holds it, as in the main game.
+        var target = MatchScene.Child(layer, "Target");
+        target.transform.position = new Vector3(0f, 1f, 10f);
+        EngineHost.SetField(MatchScene.Add<MainGameManager>(layer, "MainGameManager"), "target", target);
+
         MatchScene.Add<MainPlayerManager>(layer, "MainPlayerManager");
         var balls = MatchScene.Add<MainBallManager>(layer, "MainBallManager");
         var anchor = MatchScene.Child(layer, "BallAnchor").transform;
@@ -195,7 +200,9 @@ static class RoomScene
         MatchScene.Wire(balls);
 
         var ui = MatchScene.Add<GameUiManager>(layer, "GameUiManager");
-        EngineHost.SetField(ui, "turnProduction", MatchScene.Wired<TurnProduction>(layer, "TurnProduction"));
+        var turn = MatchScene.Wired<TurnProduction>(layer, "TurnProduction");
+        EngineHost.SetField(turn, "userDataFrame", MatchScene.Wired<UserDataFrame>(turn.gameObject, "UserDataFrame"));
+        EngineHost.SetField(ui, "turnProduction", turn);
         EngineHost.SetField(ui, "timeOverProduction", MatchScene.Wired<TimeOverProduction>(layer, "TimeOverProduction"));
         EngineHost.SetField(ui, "helpBalloon", MatchScene.Wired<HelpBalloon>(layer, "HelpBalloon"));
         MatchScene.Wire(ui);
