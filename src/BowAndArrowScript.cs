@@ -76,7 +76,6 @@ public class BowAndArrowScript : Photon.PunBehaviour
 	private static readonly Quaternion ARROW_AXIS = Quaternion.Euler(0f, -90f, 0f);
 
 	private int no = -1;
-	private GameSaveData.RACKET_COLOR_TYPE color;
 
 	private Vector3 arrowDefPos;
 	private Quaternion arrowDefRot;
@@ -149,7 +148,6 @@ public class BowAndArrowScript : Photon.PunBehaviour
 	/// </summary>
 	public void ChangeColor(GameSaveData.RACKET_COLOR_TYPE _color)
 	{
-		color = _color;
 		Material mat = SingletonCustom<BowAndArrowListManager>.Instance.GetMaterial(no, _color);
 		bowScript.GetBowObj().GetComponent<MeshRenderer>().material = mat;
 		bowScript.GetStringObj().GetComponent<MeshRenderer>().material = mat;

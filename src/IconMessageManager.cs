@@ -19,7 +19,7 @@ public class IconMessageManager : SingletonCustom<IconMessageManager>
 
 	private Action<int> iconPushCallBack;
 
-	private float[] showTime = new float[GameDataParams.MAX_PLAYER_NUM];
+	private float[] showTime = new float[0];
 
 	/// <summary>
 	/// _callBack hears the icon the local player tapped, to pass it on to the others.
@@ -28,10 +28,10 @@ public class IconMessageManager : SingletonCustom<IconMessageManager>
 	{
 		myPlayerNo = _playerNo;
 		iconPushCallBack = _callBack;
+		showTime = new float[playerIcon.Length];
 
 		for (int i = 0; i < playerIcon.Length; i++)
 		{
-			showTime[i] = 0f;
 			playerIcon[i].gameObject.SetActive(false);
 		}
 	}
@@ -60,7 +60,7 @@ public class IconMessageManager : SingletonCustom<IconMessageManager>
 
 	void Update()
 	{
-		for (int i = 0; i < playerIcon.Length; i++)
+		for (int i = 0; i < showTime.Length; i++)
 		{
 			if (showTime[i] > 0f)
 			{

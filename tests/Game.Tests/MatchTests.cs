@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -40,7 +39,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void TheCpuShootsOnItsTurnAndLosingToThePlayerPaysTheWinRewardForTheShotCount()
+    public void TheCpuShootsOnItsTurnAndBeatingItPaysTheWinRewardForTheShotCount()
     {
         var scene = MatchScene.Open(GameSaveData.MainGameMode.SINGLE, 2, 1);
 
@@ -85,7 +84,7 @@ public class MatchTests
     public void RingsGoByDistanceTheWindIsTheCpusMissesScoreZeroThreeFoulsDisqualifyAndTheGameEndsAfterTheLastRound()
     {
         var rings = new GameObject("Rings").AddComponent<MainTarget>();
-        rings.targetList = new[] { Ring(0.1f, 10), Ring(0.3f, 5), Ring(0.6f, 1) };
+        rings.targetList = new[] { MatchScene.Ring(0.1f, 10), MatchScene.Ring(0.3f, 5), MatchScene.Ring(0.6f, 1) };
         Assert.Equal(0, rings.CalcScoreIdx(0.05f));
         Assert.Equal(1, rings.CalcScoreIdx(0.2f));
         Assert.Equal(2, rings.CalcScoreIdx(0.9f));
@@ -128,10 +127,6 @@ public class MatchTests
         Assert.True(game.CheckGameEnd());
     }
 
-    static MainTarget.TargetInfo Ring(float _dis, int _score)
-    {
-        return new MainTarget.TargetInfo { dis = _dis, score = _score };
-    }
 }
 
 /// <summary>
@@ -156,7 +151,6 @@ sealed class MatchScene
         GameSaveData.SetPlayDistanceNum(1);
         GameSaveData.SetSelectStageNo(0);
         GameSaveData.SetStageUnlock(0, true, true);
-        GameSaveData.SetAiStrength(GameDataParams.AiStrength.VERY_WEAK);
 
         var scene = new MatchScene();
         RegisterPrefabs();
@@ -270,7 +264,7 @@ sealed class MatchScene
         EngineHost.Run(2f);
     }
 
-    static MainTarget.TargetInfo Ring(float _dis, int _score)
+    internal static MainTarget.TargetInfo Ring(float _dis, int _score)
     {
         return new MainTarget.TargetInfo { dis = _dis, score = _score };
     }

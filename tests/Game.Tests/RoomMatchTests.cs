@@ -38,7 +38,7 @@ public class RoomMatchTests
         for (int shot = 0; shot < 3; shot++)
         {
             Assert.True(EngineHost.RunUntil(() => game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT)
-                                                 && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f), "DBG shot " + shot + " " + game.GameState + " pno " + game.PlayShotNo + " mem " + SingletonCustom<MainPlayerManager>.Instance.NowMemberNo + " thr " + SingletonCustom<MainPlayerManager>.Instance.NowThrowNo + "\n" + string.Join("\n", EngineHost.Log.GetRange(Math.Max(0, EngineHost.Log.Count - 15), Math.Min(15, EngineHost.Log.Count))));
+                                                 && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f));
             Assert.Equal(0, SingletonCustom<MainPlayerManager>.Instance.NowMemberNo);
             balls.NowTurnBallThrow(new Vector3(0.2f, 0f, 1f), 0f, GameDataParams.ThrowType.STRAIGHT);
             EngineHost.Run(0.5f);
@@ -79,7 +79,7 @@ public class RoomMatchTests
         EngineHost.Frame();
         Assert.True(Scene_RoomMatch.playerDataList[0].rematch);
         // After the countdown the players who asked for it play again.
-        var next = RoomScene.WaitForMatch(game);
+        RoomScene.WaitForMatch(game);
         Assert.Equal(0, SingletonCustom<ScoreManager>.Instance.GetFoulCnt(0));
         Assert.False(Scene_RoomMatch.playerDataList[0].rematch);
         Assert.Equal(1, Scene_RoomMatch.PlayerMax);
@@ -144,7 +144,7 @@ static class RoomScene
         {
             var game = SingletonPhoton<RealTimeGameManager>.Instance;
             return game != null && game != _previous && game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT);
-        }, 45f), string.Join("\n", EngineHost.Log.GetRange(Math.Max(0, EngineHost.Log.Count - 30), Math.Min(30, EngineHost.Log.Count))));
+        }, 45f));
         // The master's start signal repeats until the first one lands; let them all land.
         EngineHost.Run(1f);
         return SingletonPhoton<RealTimeGameManager>.Instance;
