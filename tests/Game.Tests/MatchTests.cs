@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The match (J5-J10): the main game's managers as Scene_Main holds them, SceneManager opening
+// The match (J5-J10): the main game's managers in the MAIN_GAME layer, SceneManager opening
 // MAIN_GAME, and every shot flown by BowAndArrowScript in the engine stand-in's physics.
 [Collection("Engine")]
 public class MatchTests
@@ -136,9 +136,9 @@ public class MatchTests
 /// </summary>
 sealed class MatchScene
 {
-    public MainPlayerManager Players;
-    public MainBallManager Balls;
-    public GameObject Target;
+    public MainPlayerManager Players { get { return SingletonCustom<MainPlayerManager>.Instance; } }
+    public MainBallManager Balls { get { return SingletonPhoton<MainBallManager>.Instance; } }
+    public GameObject Target { get { return SingletonCustom<MainGameManager>.Instance.Target; } }
 
     public const float TARGET_Z = 10f;
 
@@ -157,8 +157,11 @@ sealed class MatchScene
 
         var main = new GameObject("Scene_Main");
         main.SetActive(false);
+        // The match is the MAIN_GAME layer: SceneManager builds it afresh on each entry (retry, restart).
+        var layer = EngineHost.CreatePrefab("Scene_MainGame");
+        layer.AddComponent<Scene_MainGame>();
         var sceneManager = Add<SceneManager>(main, "SceneManager");
-        EngineHost.SetField(sceneManager, "layerPrefab", LayerPrefabs());
+        EngineHost.SetField(sceneManager, "layerPrefab", LayerPrefabs(layer));
         Add<AudioManager>(main, "AudioManager");
         Add<AdManager>(main, "AdManager");
         Wired<DM>(main, "DM");
@@ -175,26 +178,25 @@ sealed class MatchScene
         list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
         list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
 
-        scene.Target = new GameObject("Target");
-        scene.Target.transform.SetParent(main.transform, false);
-        scene.Target.tag = "Target";
-        scene.Target.transform.position = new Vector3(0f, 1f, TARGET_Z);
+        var targetObj = Child(layer, "Target");
+        targetObj.tag = "Target";
+        targetObj.transform.position = new Vector3(0f, 1f, TARGET_Z);
         // Deeper than an arrow moves in one fixed step (0.6), so no shot passes through it.
-        var targetBox = scene.Target.AddComponent<BoxCollider>();
+        var targetBox = targetObj.AddComponent<BoxCollider>();
         targetBox.size = new Vector3(1f, 1f, 1f);
-        var target = scene.Target.AddComponent<MainTarget>();
+        var target = targetObj.AddComponent<MainTarget>();
         // The centre ring is narrower than the CPU's smallest offset (0.01), so only an aimed shot gets 10.
         target.targetList = new[] { Ring(0.008f, 10), Ring(0.06f, 9), Ring(0.12f, 7), Ring(0.18f, 5), Ring(0.3f, 3) };
 
-        var stage = Add<MainStageManager>(main, "MainStageManager");
-        var lane = Child(main, "Lane").AddComponent<BoxCollider>();
+        var stage = Add<MainStageManager>(layer, "MainStageManager");
+        var lane = Child(layer, "Lane").AddComponent<BoxCollider>();
         lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
         lane.size = new Vector3(2f, 0.5f, 10.5f);
-        var approach = Child(main, "Approach").AddComponent<BoxCollider>();
+        var approach = Child(layer, "Approach").AddComponent<BoxCollider>();
         approach.enabled = false;
         var laneCollider = new MainStageManager.LaneCollider { center = lane, approach = approach };
         EngineHost.SetField(stage, "laneCollider", laneCollider);
-        var cameraRoot = Child(main, "CameraRoot").transform;
+        var cameraRoot = Child(layer, "CameraRoot").transform;
         cameraRoot.position = new Vector3(0f, 2f, -3f);
         var camera = Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>();
         EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
@@ -202,23 +204,23 @@ sealed class MatchScene
         stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f) };
         Wire(stage);
 
-        scene.Players = Add<MainPlayerManager>(main, "MainPlayerManager");
-        scene.Balls = Add<MainBallManager>(main, "MainBallManager");
-        var anchor = Child(main, "BallAnchor").transform;
+        Add<MainPlayerManager>(layer, "MainPlayerManager");
+        var balls = Add<MainBallManager>(layer, "MainBallManager");
+        var anchor = Child(layer, "BallAnchor").transform;
         anchor.position = new Vector3(0f, 1f, 0f);
-        EngineHost.SetField(scene.Balls, "createAnchor", anchor);
-        Wire(scene.Balls);
+        EngineHost.SetField(balls, "createAnchor", anchor);
+        Wire(balls);
 
-        var game = Add<MainGameManager>(main, "MainGameManager");
-        EngineHost.SetField(game, "cpuAi", Add<CpuArtificialIntelligence>(main, "CpuAi"));
-        EngineHost.SetField(game, "target", scene.Target);
-        EngineHost.SetField(game, "controlHintManager", Wired<ControlHintManager>(main, "ControlHint"));
+        var game = Add<MainGameManager>(layer, "MainGameManager");
+        EngineHost.SetField(game, "cpuAi", Add<CpuArtificialIntelligence>(layer, "CpuAi"));
+        EngineHost.SetField(game, "target", targetObj);
+        EngineHost.SetField(game, "controlHintManager", Wired<ControlHintManager>(layer, "ControlHint"));
         Wire(game);
 
-        var ui = Add<GameUiManager>(main, "GameUiManager");
-        EngineHost.SetField(ui, "turnProduction", Wired<TurnProduction>(main, "TurnProduction"));
+        var ui = Add<GameUiManager>(layer, "GameUiManager");
+        EngineHost.SetField(ui, "turnProduction", Wired<TurnProduction>(layer, "TurnProduction"));
         Wire(ui);
-        var scores = Add<ScoreManager>(main, "ScoreManager");
+        var scores = Add<ScoreManager>(layer, "ScoreManager");
         Wire(scores);
 
         main.SetActive(true);
@@ -269,12 +271,10 @@ sealed class MatchScene
         return new MainTarget.TargetInfo { dis = _dis, score = _score };
     }
 
-    static GameObject[] LayerPrefabs()
+    static GameObject[] LayerPrefabs(GameObject _layer)
     {
         var layers = new GameObject[Enum.GetValues(typeof(SceneManager.SceneType)).Length];
-        var layer = EngineHost.CreatePrefab("Scene_MainGame");
-        layer.AddComponent<Scene_MainGame>();
-        layers[(int)SceneManager.SceneType.MAIN_GAME] = layer;
+        layers[(int)SceneManager.SceneType.MAIN_GAME] = _layer;
         return layers;
     }
 
