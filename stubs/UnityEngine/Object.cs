@@ -134,7 +134,8 @@ namespace UnityEngine
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {
-            if (v == null || v is string || v.GetType().IsValueType) return v;
+            // Value types are copied as they are, except the game's serializable structs (their references are remapped).
+            if (v == null || v is string || v.GetType().IsValueType && (v.GetType().Assembly == typeof(object).Assembly || v.GetType().Assembly == typeof(Object).Assembly)) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             if (depth > 7) return v;
             if (v is Array a)

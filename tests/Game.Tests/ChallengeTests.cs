@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,10 +17,10 @@ public class ChallengeTests
     }
 
     [Fact]
-    public void ClearingTheLastStageOfAnAreaSavesItPaysTheAreaRewardOnceAndOffersTheNextStageWhereMissingEveryArrowFails()
+    public void ClearingTheLastStageOfAnAreaSavesItPaysTheAreaRewardAndOffersTheNextStageWhereMissingEveryArrowFails()
     {
         // Stage 0: two arrows, one hit on each board ("ChallengeTarget" and "Target"); stage 1 the same.
-        var stage = ChallengeScene.Stage(ChallengeData.ClearType.CONTACT_CHECK, 2, 2);
+        var stage = ChallengeScene.StagePrefab(ChallengeData.ClearType.CONTACT_CHECK, 2, 2);
         ChallengeScene.Board(stage, "ChallengeTarget", new Vector3(-0.6f, 1f, 10f));
         ChallengeScene.Board(stage, "Target", new Vector3(0.6f, 1f, 10f));
         for (int n = 1; n < ChallengeData.STAGE_ONESET_NUM; n++)
@@ -35,7 +36,7 @@ public class ChallengeTests
         scene.Shoot(new Vector3(0.6f, 1f, 10f));
         var result = scene.WaitForResult();
 
-        Assert.Equal(2, SingletonCustom<ChallengeStageManager>.Instance.GetStage().GetNowClearNum());
+        Assert.Equal(2, scene.Stage.GetNowClearNum());
         Assert.True(GameSaveData.IsChallengeClear(0, 0));
         Assert.Equal(1000, GameSaveData.GetHavePoint());
         Assert.True(GameSaveData.IsChallengeGotAreaClearReward(0));
@@ -56,6 +57,111 @@ public class ChallengeTests
         Assert.Equal(1000, GameSaveData.GetHavePoint());
         ChallengeScene.NoExceptions();
     }
+
+    [Fact]
+    public void TheClearCountsKnockedOffTargetsOrTheWeightOfFallenOnesAndAJustCountMustBeExact()
+    {
+        // Stage 0: two targets and an object to knock off the desk, two targets needed.
+        var drop = ChallengeScene.StagePrefab(ChallengeData.ClearType.TARGET_DROP, 3, 2);
+        ChallengeScene.Floor(drop);
+        ChallengeScene.Block(drop, "Object", new Vector3(0f, 1f, 10f));
+        ChallengeScene.Block(drop, "ChallengeTarget", new Vector3(-0.6f, 1f, 10f));
+        ChallengeScene.Block(drop, "ChallengeTarget", new Vector3(0.6f, 1f, 10f));
+        // Stage 1: fallen targets weigh 2, 2 and 1; exactly 3 needed.
+        var fall = ChallengeScene.StagePrefab(ChallengeData.ClearType.TARGET_FALL, 3, 3);
+        fall.isJustSameClearNum = true;
+        ChallengeScene.Block(fall, "ChallengeTarget", new Vector3(-0.6f, 1f, 10f), 2);
+        ChallengeScene.Block(fall, "ChallengeTarget", new Vector3(0f, 1f, 10f), 2);
+        ChallengeScene.Block(fall, "ChallengeTarget", new Vector3(0.6f, 1f, 10f), 1);
+        var scene = ChallengeScene.Open(drop, fall);
+        scene.CloseDescription();
+
+        scene.Shoot(new Vector3(0f, 1f, 10f));
+        scene.Shoot(new Vector3(-0.6f, 1f, 10f));
+        Assert.True(EngineHost.RunUntil(() => scene.Stage.GetNowClearNum() == 1, 2f));
+        Assert.False(Scene_Challenge.isStageClear);
+        scene.Shoot(new Vector3(0.6f, 1f, 10f));
+        scene.WaitForResult().ClickNextBtn();
+        scene.WaitForEntry(1);
+        Assert.True(GameSaveData.IsChallengeClear(0, 0));
+
+        scene.CloseDescription();
+        Transform a = scene.Stage.objList[0].transform, b = scene.Stage.objList[1].transform, c = scene.Stage.objList[2].transform;
+        a.rotation = Quaternion.Euler(0f, 0f, 90f);
+        b.rotation = Quaternion.Euler(80f, 0f, 0f);
+        EngineHost.Frame();
+        Assert.Equal(4, scene.Stage.GetNowClearNum());
+        Assert.Equal(-1, scene.Stage.GetClearNeedRestNum());
+        Assert.False(Scene_Challenge.isStageClear);
+        b.rotation = Quaternion.identity;
+        c.rotation = Quaternion.Euler(0f, 0f, -60f);
+        EngineHost.Frame();
+        Assert.True(Scene_Challenge.isStageClear);
+        ChallengeScene.NoExceptions();
+    }
+
+    [Fact]
+    public void WithTooFewArrowsLeftForTheClearTheStageFailsAtOnceAndARetrySkipsTheGoalAndPaysNoSecondAreaReward()
+    {
+        var stage = ChallengeScene.StagePrefab(ChallengeData.ClearType.CONTACT_CHECK, 3, 2);
+        stage.isFailureStockNotEnough = true;
+        ChallengeScene.Board(stage, "ChallengeTarget", new Vector3(0f, 1f, 10f));
+        for (int n = 1; n < ChallengeData.STAGE_ONESET_NUM; n++)
+        {
+            GameSaveData.SetChallengeClearData(0, n);
+        }
+        GameSaveData.SetChallengeGotAreaClearReward(0, true);
+        var scene = ChallengeScene.Open(stage);
+        scene.CloseDescription();
+
+        // Two hits needed: after one miss two arrows are left, after the second only one.
+        scene.Shoot(new Vector3(3f, 1f, 10f));
+        Assert.True(EngineHost.RunUntil(() => SingletonCustom<MainPlayerManager>.Instance.NowThrowNo == 1, 5f));
+        Assert.True(Scene_Challenge.IsDuringGame());
+        scene.Shoot(new Vector3(3f, 1f, 10f));
+        var result = scene.WaitForResult();
+        Assert.True(Scene_Challenge.isStageOnceFailed);
+        Assert.Equal(1, SingletonCustom<MainPlayerManager>.Instance.NowThrowNo);
+
+        result.ClickRetryBtn();
+        scene.WaitForEntry(0);
+        Assert.True(EngineHost.RunUntil(() => Scene_Challenge.IsDuringGame(), 1f));
+        Assert.False(EngineHost.GetField<SimpleDialogBase>(scene.Scene, "descDialog").IsOpen());
+        scene.Shoot(new Vector3(0f, 1f, 10f));
+        scene.Shoot(new Vector3(0f, 1f, 10f));
+        scene.WaitForResult();
+        Assert.True(GameSaveData.IsChallengeClear(0, 0));
+        Assert.Equal(0, GameSaveData.GetHavePoint());
+        ChallengeScene.NoExceptions();
+    }
+
+    [Fact]
+    public void NextGoesToTheFollowingStageThenToTheNextAreaOnceFourAreClearedElseBackToTheSelect()
+    {
+        ChallengeScene.Open(ChallengeScene.StagePrefab(ChallengeData.ClearType.SPLIT, 1, 1));
+
+        Assert.Equal((0, 3, SceneManager.SceneType.CHALLENGE), Next(0, 2, 0));
+        Assert.Equal((0, 5, SceneManager.SceneType.CHALLENGE_SELECT), Next(0, 5, 3));
+        Assert.Equal((1, 0, SceneManager.SceneType.CHALLENGE), Next(0, 5, 4));
+        Assert.Equal((1, 5, SceneManager.SceneType.CHALLENGE_SELECT), Next(1, 5, 6));
+        ChallengeScene.NoExceptions();
+    }
+
+    // Next on a result over stage _stage of area _area with _cleared of its stages cleared: the
+    // stage selected then and the scene opened.
+    static (int, int, SceneManager.SceneType) Next(int _area, int _stage, int _cleared)
+    {
+        for (int n = 0; n < ChallengeData.STAGE_ONESET_NUM; n++)
+        {
+            GameSaveData.SetChallengeClearData(_area, n, n < _cleared);
+        }
+        GameSaveData.SetSelectChallengeAreaNo(_area);
+        GameSaveData.SetSelectChallengeStageNo(_stage);
+        var result = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/ChallengeResult"));
+        result.GetComponent<ChallengeResult>().ClickNextBtn();
+        Assert.True(EngineHost.RunUntil(() => !SceneManager.Instance.GetFadeFlg()));
+        return (GameSaveData.GetSelectChallengeAreaNo(), GameSaveData.GetSelectChallengeStageNo(), SceneManager.Instance.GetNowScene());
+    }
 }
 
 /// <summary>
@@ -67,15 +173,17 @@ sealed class ChallengeScene
     public Scene_Challenge Scene { get { return UnityEngine.Object.FindObjectOfType<Scene_Challenge>(); } }
     public MainBallManager Balls { get { return SingletonPhoton<MainBallManager>.Instance; } }
     public ChallengeGameManager Game { get { return SingletonCustom<ChallengeGameManager>.Instance; } }
+    public ChallengeStage Stage { get { return SingletonCustom<ChallengeStageManager>.Instance.GetStage(); } }
 
-    /// <summary>Opens stage 0 of area 0; _stages are stages 0, 1 … of area 0 (2 areas of 6 stages).</summary>
+    /// <summary>Opens stage 0 of area 0; _stages are stages 0, 1 … of area 0, the last one also every
+    /// other stage of the 2 areas of 6.</summary>
     public static ChallengeScene Open(params ChallengeStage[] _stages)
     {
         GameSaveData.SetMemberNum(1);
         GameSaveData.SetSelectGameMode(GameSaveData.MainGameMode.CHALLENGE);
-        for (int n = 0; n < _stages.Length; n++)
+        for (int n = 0; n < 2 * ChallengeData.STAGE_ONESET_NUM; n++)
         {
-            EngineHost.RegisterResource("Stage/Area0/S" + n, _stages[n].gameObject);
+            EngineHost.RegisterResource("Stage/Area" + n / ChallengeData.STAGE_ONESET_NUM + "/S" + n % ChallengeData.STAGE_ONESET_NUM, _stages[Math.Min(n, _stages.Length - 1)].gameObject);
         }
         EngineHost.RegisterResource("Object/BowAndArrow", MatchScene.BowAndArrowPrefab());
         EngineHost.RegisterResource("UI/BallThrowUI", MatchScene.WiredPrefab<BallThrowUI>("BallThrowUI"));
@@ -97,11 +205,11 @@ sealed class ChallengeScene
         MatchScene.Wired<CharacterManager>(main, "CharacterManager");
         MatchScene.Add<TouchManager>(main, "TouchManager");
         var list = MatchScene.Add<BowAndArrowListManager>(main, "BowAndArrowListManager");
-        list.bowMeshList = new System.Collections.Generic.List<Mesh> { new Mesh() };
-        list.stringMeshList = new System.Collections.Generic.List<Mesh> { new Mesh() };
-        list.arrowMeshList = new System.Collections.Generic.List<Mesh> { new Mesh() };
-        list.materialList_Color0 = new System.Collections.Generic.List<Material> { new Material((Shader)null) };
-        list.materialList_Color1 = new System.Collections.Generic.List<Material> { new Material((Shader)null) };
+        list.bowMeshList = new List<Mesh> { new Mesh() };
+        list.stringMeshList = new List<Mesh> { new Mesh() };
+        list.arrowMeshList = new List<Mesh> { new Mesh() };
+        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
+        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
         var areas = new ChallengeStageData.AreaList[2];
         for (int a = 0; a < areas.Length; a++)
         {
@@ -156,7 +264,7 @@ sealed class ChallengeScene
     }
 
     /// <summary>A stage prefab: _stock arrows, _need for the clear, the target point 10 ahead of the bow.</summary>
-    public static ChallengeStage Stage(ChallengeData.ClearType _type, int _stock, int _need)
+    public static ChallengeStage StagePrefab(ChallengeData.ClearType _type, int _stock, int _need)
     {
         var stage = EngineHost.CreatePrefab("Stage").AddComponent<ChallengeStage>();
         stage.clearType = _type;
@@ -181,6 +289,32 @@ sealed class ChallengeScene
         EngineHost.SetField(hit, "IS_BALL_CHECK", true);
         _stage.hitCheckList.Add(hit);
         return hit;
+    }
+
+    /// <summary>A target standing still on the desk that an arrow knocks on ahead of it.</summary>
+    public static ChallengeObj Block(ChallengeStage _stage, string _tag, Vector3 _pos, int _value = 1)
+    {
+        var block = MatchScene.Child(_stage.gameObject, "Block");
+        block.tag = _tag;
+        block.transform.position = _pos;
+        block.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+        block.AddComponent<Rigidbody>().useGravity = false;
+        var obj = block.AddComponent<ChallengeObj>();
+        EngineHost.SetField(obj, "objCollisionType", ChallengeObj.OBJ_COLLISION_TYPE.TYPE_PENETRATION);
+        EngineHost.SetField(obj, "ADD_VALUE", _value);
+        _stage.objList.Add(obj);
+        return obj;
+    }
+
+    /// <summary>The floor past the desk end, where knocked-off targets land.</summary>
+    public static void Floor(ChallengeStage _stage)
+    {
+        var floor = MatchScene.Child(_stage.gameObject, "Floor");
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(0f, 1f, 14f);
+        var box = floor.AddComponent<BoxCollider>();
+        box.size = new Vector3(10f, 10f, 4f);
+        box.isTrigger = true;
     }
 
     static GameObject Layer()
@@ -231,7 +365,6 @@ sealed class ChallengeScene
 
     public static void NoExceptions()
     {
-        System.IO.File.WriteAllLines("/tmp/chal-log.txt", EngineHost.Log);
         string fault = EngineHost.Log.FirstOrDefault(line => line.Contains("Exception"));
         Assert.True(fault == null, fault);
     }

@@ -30,6 +30,9 @@ public class FlowTests
         Vector3 press = uiCamera.WorldToScreenPoint(icon.transform.position);
         EngineHost.Run(1f);
 
+        Drag(press, 0f);
+        var tm = SingletonCustom<TouchManager>.Instance;
+        Assert.True(ui.IsTouchPitcherArrow(), press + " " + icon.transform.position + tm.CheckHitObject(icon) + tm.TouchFlg(0) + (Camera.main == uiCamera) + icon.activeInHierarchy + icon.GetComponent<Collider>().bounds + EngineHost.GetField<bool>(ui, "isCanTouch") + SingletonCustom<MainGameManager>.Instance.CheckGameState(MainGameManager.GameStateType.THROW_WAIT) + FindCount() + Chain(icon.transform));
         Drag(press, 60f);
         EngineHost.SetMouse(press + Vector3.down * 60f, false);
         EngineHost.Run(1f);
@@ -45,7 +48,7 @@ public class FlowTests
             pull += 5f;
             Drag(press, pull);
         } while (marker.position.y < scene.Target.transform.position.y && pull < 350f);
-        Assert.True(marker.gameObject.activeSelf);
+        Assert.True(marker.gameObject.activeSelf, pull + " " + marker.position + Dump());
         EngineHost.SetMouse(press + Vector3.down * pull, false);
         Assert.True(EngineHost.RunUntil(() => scene.Score(0, 0) >= 0, 5f));
         // On target (the hand shake may move it off the centre ring).
@@ -56,6 +59,8 @@ public class FlowTests
     public void WinningTheUnlockBattleStartedFromStageSelectOpensTheRangeAndPays1000()
     {
         var scene = MatchScene.Open(GameSaveData.MainGameMode.SINGLE, 2, 1);
+        // The unlock battle is 8 shots, the full score board's count.
+        EngineHost.RegisterResource("UI/ScoreBoard/ScoreBoardFull", MatchScene.WiredPrefab<ScoreBoard>("ScoreBoardFull"));
         var scenes = SingletonCustom<SceneManager>.Instance;
         EngineHost.GetField<GameObject[]>(scenes, "layerPrefab")[(int)SceneManager.SceneType.STAGE_SELECT] = StageSelectLayer();
         // A fresh save: no range won yet, the first is the one to fight for.
@@ -73,7 +78,8 @@ public class FlowTests
         }
         scene.RunToResult();
 
-        Assert.True(GameSaveData.IsStageUnlock(0));
+        var sm = SingletonCustom<ScoreManager>.Instance;
+        Assert.True(GameSaveData.IsStageUnlock(0), sm.GetTotalScore(0) + " " + sm.GetTotalScore(1) + " " + GameSaveData.IsStageOpenBattleFlag() + " " + GameSaveData.GetHavePoint() + Dump());
         Assert.Equal(1, GameSaveData.GetStageClearNum());
         Assert.Equal(1000, GameSaveData.GetHavePoint());
         Assert.StartsWith("弓道場「弓道場A」が", DialogText());
@@ -104,7 +110,7 @@ public class FlowTests
         Assert.False(scenes.GetFadeFlg());
         EngineHost.Run(0.6f);
         result.ClickRetryButton();
-        Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME) && !scenes.GetFadeFlg()));
+        Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME) && !scenes.GetFadeFlg()), string.Join("\n", EngineHost.Log.Take(40)));
 
         // A new match: no result, empty score card, the same settings.
         Assert.False(SingletonCustom<GameUiManager>.Instance.IsShowResult);
@@ -125,16 +131,17 @@ public class FlowTests
     public void TheBackKeyPausesTheMatchWhichHoldsUntilClosedAndRestartAsksThenStartsAgain()
     {
         var scene = MatchScene.Open(GameSaveData.MainGameMode.MULTI, 2, 2);
-        EngineHost.RegisterResource("UI/PauseManager", MatchScene.WiredPrefab<PauseManager>("PauseManager"));
         var game = SingletonCustom<MainGameManager>.Instance;
         var ui = SingletonCustom<GameUiManager>.Instance;
+        var scenes = SingletonCustom<SceneManager>.Instance;
+        Assert.True(EngineHost.RunUntil(() => !scenes.GetFadeFlg()));
 
         // Paused with the arrow in the air: it lands and scores, but the turn does not move on.
         scene.ShootWhenAiming(Vector2.zero);
         EngineHost.SetKey(KeyCode.Escape, true);
         EngineHost.Frame();
         EngineHost.SetKey(KeyCode.Escape, false);
-        Assert.True(ui.IsShowPause);
+        Assert.True(ui.IsShowPause, Dump());
         EngineHost.Run(5f);
         Assert.Equal(10, scene.Score(0, 0));
         Assert.True(game.CheckGameState(MainGameManager.GameStateType.OBJ_STOP_WAIT));
@@ -146,13 +153,12 @@ public class FlowTests
         Assert.True(EngineHost.RunUntil(() => scene.Players.NowMemberNo == 1));
 
         // Restart: "no" keeps the pause, "yes" builds the match again from its first shot.
-        SingletonCustom<Scene_MainGame>.Instance.ClickPauseButton();
+        UnityEngine.Object.FindObjectOfType<Scene_MainGame>().ClickPauseButton();
         pause.ClickRetryButton();
         Press(1);
         Assert.True(ui.IsShowPause);
         pause.ClickRetryButton();
         Press(0);
-        var scenes = SingletonCustom<SceneManager>.Instance;
         Assert.True(EngineHost.RunUntil(() => scenes.GetFadeFlg()));
         Assert.True(EngineHost.RunUntil(() => !scenes.GetFadeFlg()));
         Assert.True(scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME));
@@ -210,6 +216,7 @@ public class FlowTests
     static void Enter(SceneManager.SceneType _scene)
     {
         var scenes = SingletonCustom<SceneManager>.Instance;
+        Assert.True(EngineHost.RunUntil(() => !scenes.GetFadeFlg()));
         scenes.NextScene(_scene);
         Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(_scene) && !scenes.GetFadeFlg()));
     }
@@ -235,7 +242,12 @@ public class FlowTests
     static void Press(int _no)
     {
         UnityEngine.Object.FindObjectsOfType<DMButton>().First(b => b.name == DM.BUTTON_BASE_NAME + _no).ClickButton();
+        EngineHost.Frame();
     }
+
+    static string Chain(Transform t) { string r = ""; for (; t != null; t = t.parent) r += " / " + t.name + ":" + t.gameObject.activeSelf; return r; }
+    static int FindCount() { return UnityEngine.Object.FindObjectsOfType<BallThrowUI>().Length; }
+    static string Dump() { return string.Join("\n", EngineHost.Log.Where(l => !l.StartsWith("ターゲット") && !l.StartsWith("止ま")).Take(80)); }
 
     static void NoExceptions()
     {

@@ -305,6 +305,8 @@ sealed class MatchScene
         var rank = WiredPrefab<ResultPlayerRank>("ResultPlayerRank");
         EngineHost.GetField<tk2dSpriteController>(rank.GetComponent<ResultPlayerRank>(), "rank").TextureName = "rank_0";
         EngineHost.RegisterResource("UI/Result/ResultPlayerRank", rank);
+        // Opened by the back key, and by the layer's close when the match is left.
+        EngineHost.RegisterResource("UI/PauseManager", WiredPrefab<PauseManager>("PauseManager"));
     }
 
     /// <summary>
