@@ -33,7 +33,7 @@ public class ChallengeDrawText : MonoBehaviour
         switch (addTextType)
         {
             case ADD_TEXT_TYPE.ADD_FRONT:
-                drawText += addText;
+                drawText = addText + drawText;
                 break;
 
             case ADD_TEXT_TYPE.ADD_BACK:
@@ -53,7 +53,7 @@ public class ChallengeDrawText : MonoBehaviour
         switch (addTextType)
         {
             case ADD_TEXT_TYPE.ADD_FRONT:
-                drawText += addText;
+                drawText = addText + drawText;
                 break;
 
             case ADD_TEXT_TYPE.ADD_BACK:

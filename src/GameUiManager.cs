@@ -174,9 +174,9 @@ public class GameUiManager : SingletonCustom<GameUiManager>
         // branch reads the score at _frameNo and _throwNo from _scoreData.frameList.
         if (_scoreData.frameList[_frameNo].GetScore(_throwNo) == 10)
         {
-            // The perfect effect needs the last frame and a total of 80 from ScoreManager for
-            // _throwNo; any other 10 gets the ordinary ten-point effect.
-            if (_lastFrame && SingletonCustom<ScoreManager>.Instance.GetTotalScore(_throwNo) == 80)
+            // The perfect effect needs the last frame and a total of 80 for the shooting member;
+            // any other 10 gets the ordinary ten-point effect.
+            if (_lastFrame && SingletonCustom<ScoreManager>.Instance.GetTotalScore(SingletonCustom<MainPlayerManager>.Instance.NowMemberNo) == 80)
             {
                 effect_path = "PerfectEffect";
             }

@@ -106,9 +106,8 @@ public class ObjCollision : MonoBehaviour
 		if(typeColl != TYPE_COLL.COLLISION_ENTER){
 			return;
 		}
-		// IS_TARGET matches the "ChallengeTarget" tag, the same tag IS_CHALLENGE_TARGET matches.
 		bool isHit = (IS_BALL && _coll.gameObject.tag == "Ball") ||
-			(IS_TARGET && _coll.gameObject.tag == "ChallengeTarget") ||
+			(IS_TARGET && _coll.gameObject.tag == "Target") ||
 			(IS_OBJECT && _coll.gameObject.tag == "Object") ||
 			(IS_CHALLENGE_TARGET && _coll.gameObject.tag == "ChallengeTarget");
 		if(!isHit){
@@ -156,7 +155,7 @@ public class ObjCollision : MonoBehaviour
 			return;
 		}
 		bool isHit = (IS_BALL && _coll.gameObject.tag == "Ball") ||
-			(IS_TARGET && _coll.gameObject.tag == "ChallengeTarget") ||
+			(IS_TARGET && _coll.gameObject.tag == "Target") ||
 			(IS_OBJECT && _coll.gameObject.tag == "Object") ||
 			(IS_CHALLENGE_TARGET && _coll.gameObject.tag == "ChallengeTarget");
 		if(!isHit){
@@ -208,7 +207,7 @@ public class ObjCollision : MonoBehaviour
 			}
 		}
 		if(IS_TARGET){
-			if (_coll.gameObject.tag == "ChallengeTarget") {
+			if (_coll.gameObject.tag == "Target") {
 				IS_COLLISION = true;
 				stayCount = 0;
 			}
@@ -240,7 +239,7 @@ public class ObjCollision : MonoBehaviour
 			}
 		}
 		if(IS_TARGET){
-			if (_coll.gameObject.tag == "ChallengeTarget") {
+			if (_coll.gameObject.tag == "Target") {
 				IS_COLLIDER = true;
 				stayCount = 0;
 			}

@@ -61,9 +61,6 @@ public class ObjMove : MonoBehaviour
 
     // Rigidbodyのオブジェクトを取得
     private ChallengeObj obj;
-    /// <summary>
-    /// Read from the ChallengeObj, so Start fails when no ChallengeObj is attached.
-    /// </summary>
     private Rigidbody rigid;
 
     // 移動方向を向くだけ
@@ -116,7 +113,7 @@ public class ObjMove : MonoBehaviour
         // ChallengeObjを取得
         obj = GetComponent<ChallengeObj>();
 
-        rigid = obj.GetComponent<Rigidbody>();
+        rigid = GetComponent<Rigidbody>();
 
         // obj存在判定
         if (centerOfMassAnchor != null && obj != null)

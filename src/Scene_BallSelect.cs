@@ -402,11 +402,6 @@ public class Scene_BallSelect : MonoBehaviour
                 isDecisionPlayer[i] = true;
             }
 
-            for (int i = 0; i < memberNum; i++)
-            {
-                isSelected[i] = true;
-            }
-
             // 選択されているボタンを選択に.
             for (int i = 0; i < selectButton.Length; i++)
             {
@@ -415,6 +410,11 @@ public class Scene_BallSelect : MonoBehaviour
                     SelectBall(i, SingletonCustom<BowAndArrowListManager>.Instance.GetSelectOrder()[i], selectButton[i].IsUnlock());
                     break;
                 }
+            }
+
+            for (int i = 0; i < memberNum; i++)
+            {
+                isSelected[i] = true;
             }
 
 

@@ -31,8 +31,7 @@ public class FlowTests
         EngineHost.Run(1f);
 
         Drag(press, 0f);
-        var tm = SingletonCustom<TouchManager>.Instance;
-        Assert.True(ui.IsTouchPitcherArrow(), press + " " + icon.transform.position + tm.CheckHitObject(icon) + tm.TouchFlg(0) + (Camera.main == uiCamera) + icon.activeInHierarchy + icon.GetComponent<Collider>().bounds + EngineHost.GetField<bool>(ui, "isCanTouch") + SingletonCustom<MainGameManager>.Instance.CheckGameState(MainGameManager.GameStateType.THROW_WAIT) + FindCount() + Chain(icon.transform));
+        Assert.True(ui.IsTouchPitcherArrow());
         Drag(press, 60f);
         EngineHost.SetMouse(press + Vector3.down * 60f, false);
         EngineHost.Run(1f);
@@ -48,11 +47,12 @@ public class FlowTests
             pull += 5f;
             Drag(press, pull);
         } while (marker.position.y < scene.Target.transform.position.y && pull < 350f);
-        Assert.True(marker.gameObject.activeSelf, pull + " " + marker.position + Dump());
+        Assert.True(marker.gameObject.activeSelf);
         EngineHost.SetMouse(press + Vector3.down * pull, false);
         Assert.True(EngineHost.RunUntil(() => scene.Score(0, 0) >= 0, 5f));
         // On target (the hand shake may move it off the centre ring).
         Assert.InRange(scene.Score(0, 0), 3, 10);
+        NoExceptions();
     }
 
     [Fact]
@@ -78,8 +78,7 @@ public class FlowTests
         }
         scene.RunToResult();
 
-        var sm = SingletonCustom<ScoreManager>.Instance;
-        Assert.True(GameSaveData.IsStageUnlock(0), sm.GetTotalScore(0) + " " + sm.GetTotalScore(1) + " " + GameSaveData.IsStageOpenBattleFlag() + " " + GameSaveData.GetHavePoint() + Dump());
+        Assert.True(GameSaveData.IsStageUnlock(0));
         Assert.Equal(1, GameSaveData.GetStageClearNum());
         Assert.Equal(1000, GameSaveData.GetHavePoint());
         Assert.StartsWith("弓道場「弓道場A」が", DialogText());
@@ -110,7 +109,7 @@ public class FlowTests
         Assert.False(scenes.GetFadeFlg());
         EngineHost.Run(0.6f);
         result.ClickRetryButton();
-        Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME) && !scenes.GetFadeFlg()), string.Join("\n", EngineHost.Log.Take(40)));
+        Assert.True(EngineHost.RunUntil(() => scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME) && !scenes.GetFadeFlg()));
 
         // A new match: no result, empty score card, the same settings.
         Assert.False(SingletonCustom<GameUiManager>.Instance.IsShowResult);
@@ -141,7 +140,7 @@ public class FlowTests
         EngineHost.SetKey(KeyCode.Escape, true);
         EngineHost.Frame();
         EngineHost.SetKey(KeyCode.Escape, false);
-        Assert.True(ui.IsShowPause, Dump());
+        Assert.True(ui.IsShowPause);
         EngineHost.Run(5f);
         Assert.Equal(10, scene.Score(0, 0));
         Assert.True(game.CheckGameState(MainGameManager.GameStateType.OBJ_STOP_WAIT));
@@ -159,7 +158,7 @@ public class FlowTests
         Assert.True(ui.IsShowPause);
         pause.ClickRetryButton();
         Press(0);
-        Assert.True(EngineHost.RunUntil(() => scenes.GetFadeFlg()));
+        Assert.True(scenes.GetFadeFlg());
         Assert.True(EngineHost.RunUntil(() => !scenes.GetFadeFlg()));
         Assert.True(scenes.CheckNowScene(SceneManager.SceneType.MAIN_GAME));
         Assert.False(SingletonCustom<GameUiManager>.Instance.IsShowPause);
@@ -244,10 +243,6 @@ public class FlowTests
         UnityEngine.Object.FindObjectsOfType<DMButton>().First(b => b.name == DM.BUTTON_BASE_NAME + _no).ClickButton();
         EngineHost.Frame();
     }
-
-    static string Chain(Transform t) { string r = ""; for (; t != null; t = t.parent) r += " / " + t.name + ":" + t.gameObject.activeSelf; return r; }
-    static int FindCount() { return UnityEngine.Object.FindObjectsOfType<BallThrowUI>().Length; }
-    static string Dump() { return string.Join("\n", EngineHost.Log.Where(l => !l.StartsWith("ターゲット") && !l.StartsWith("止ま")).Take(80)); }
 
     static void NoExceptions()
     {
