@@ -374,8 +374,7 @@ public class ChallengeResult : MonoBehaviourExtension
 	public void ScreenShotBeforeAfter(bool _before)
 	{
 		// Before the capture, the registered objects, the ad and this panel are hidden, then shown
-		// again afterwards. SetInvisibleScreenShotObj must be called first, since a null array
-		// would throw here.
+		// again afterwards.
 		if (_before)
 		{
 			for (int i = 0; i < invisibleScreenShotObj.Length; ++i)

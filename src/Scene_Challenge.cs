@@ -350,6 +350,7 @@ public class Scene_Challenge : StateBaseClass
     {
         SingletonCustom<GameUiManager>.Instance.ClosePause();
         SingletonCustom<GameUiManager>.Instance.ShowResult(_clear);
+        FindObjectOfType<ChallengeResult>().SetInvisibleScreenShotObj(invisibleScreenShotObj);
     }
 
     //ポーズボタン押した時のコールバック

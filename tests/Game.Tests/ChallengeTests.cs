@@ -59,6 +59,27 @@ public class ChallengeTests
     }
 
     [Fact]
+    public void TheResultsScreenshotHidesTheScenesListedObjectsForTheCaptureThenShowsTheShot()
+    {
+        var stage = ChallengeScene.StagePrefab(ChallengeData.ClearType.CONTACT_CHECK, 1, 1);
+        ChallengeScene.Board(stage, "ChallengeTarget", new Vector3(0f, 1f, 10f));
+        var scene = ChallengeScene.Open(stage);
+        var shots = MatchScene.Wired<ScreenShotManager>(new GameObject("Scene_Main2"), "ScreenShotManager");
+        var hud = new GameObject("Hud");
+        EngineHost.SetField(scene.Scene, "invisibleScreenShotObj", new[] { hud });
+        scene.CloseDescription();
+        scene.Shoot(new Vector3(3f, 1f, 10f));
+        var result = scene.WaitForResult();
+
+        result.ClickScreenShotBtn();
+        Assert.False(hud.activeSelf);
+        EngineHost.Run(0.5f);
+        Assert.True(hud.activeSelf);
+        Assert.True(EngineHost.GetField<GameObject>(shots, "showRoot").activeSelf);
+        ChallengeScene.NoExceptions();
+    }
+
+    [Fact]
     public void TheClearCountsKnockedOffTargetsOrTheWeightOfFallenOnesAndAJustCountMustBeExact()
     {
         // Stage 0: two targets and an object to knock off the desk, two targets needed.
