@@ -225,12 +225,7 @@ sealed class ChallengeScene
         MatchScene.Wired<HouseAdManager>(main, "HouseAdManager");
         MatchScene.Wired<CharacterManager>(main, "CharacterManager");
         MatchScene.Add<TouchManager>(main, "TouchManager");
-        var list = MatchScene.Add<BowAndArrowListManager>(main, "BowAndArrowListManager");
-        list.bowMeshList = new List<Mesh> { new Mesh() };
-        list.stringMeshList = new List<Mesh> { new Mesh() };
-        list.arrowMeshList = new List<Mesh> { new Mesh() };
-        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
-        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
+        MatchScene.BowList(main);
         var areas = new ChallengeStageData.AreaList[2];
         for (int a = 0; a < areas.Length; a++)
         {
@@ -348,19 +343,7 @@ sealed class ChallengeScene
         MatchScene.Wire(scene);
         MatchScene.Wired<ChallengeStageManager>(layer, "ChallengeStageManager");
 
-        var stage = MatchScene.Add<MainStageManager>(layer, "MainStageManager");
-        var lane = MatchScene.Child(layer, "Lane").AddComponent<BoxCollider>();
-        lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
-        lane.size = new Vector3(2f, 0.5f, 10.5f);
-        var approach = MatchScene.Child(layer, "Approach").AddComponent<BoxCollider>();
-        approach.enabled = false;
-        EngineHost.SetField(stage, "laneCollider", new MainStageManager.LaneCollider { center = lane, approach = approach });
-        var cameraRoot = MatchScene.Child(layer, "CameraRoot").transform;
-        cameraRoot.position = new Vector3(0f, 2f, -3f);
-        EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
-        EngineHost.SetField(stage, "stageCamera", MatchScene.Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>());
-        stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f) };
-        MatchScene.Wire(stage);
+        MatchScene.StageManager(layer, new Vector3(0f, 0.5f, -1f));
 
         MatchScene.Add<MainPlayerManager>(layer, "MainPlayerManager");
         var balls = MatchScene.Add<MainBallManager>(layer, "MainBallManager");

@@ -171,12 +171,7 @@ sealed class MatchScene
         var stageList = Add<StageListManager>(main, "StageListManager");
         stageList.objNameList = new List<string> { "弓道場A" };
 
-        var list = Add<BowAndArrowListManager>(main, "BowAndArrowListManager");
-        list.bowMeshList = new List<Mesh> { new Mesh() };
-        list.stringMeshList = new List<Mesh> { new Mesh() };
-        list.arrowMeshList = new List<Mesh> { new Mesh() };
-        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
-        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
+        BowList(main);
 
         var targetObj = Child(layer, "Target");
         targetObj.tag = "Target";
@@ -188,21 +183,7 @@ sealed class MatchScene
         // The centre ring is narrower than the CPU's smallest offset (0.01), so only an aimed shot gets 10.
         target.targetList = new[] { Ring(0.008f, 10), Ring(0.06f, 9), Ring(0.12f, 7), Ring(0.18f, 5), Ring(0.3f, 3) };
 
-        var stage = Add<MainStageManager>(layer, "MainStageManager");
-        var lane = Child(layer, "Lane").AddComponent<BoxCollider>();
-        lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
-        lane.size = new Vector3(2f, 0.5f, 10.5f);
-        var approach = Child(layer, "Approach").AddComponent<BoxCollider>();
-        approach.enabled = false;
-        var laneCollider = new MainStageManager.LaneCollider { center = lane, approach = approach };
-        EngineHost.SetField(stage, "laneCollider", laneCollider);
-        var cameraRoot = Child(layer, "CameraRoot").transform;
-        cameraRoot.position = new Vector3(0f, 2f, -3f);
-        var camera = Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>();
-        EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
-        EngineHost.SetField(stage, "stageCamera", camera);
-        stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f) };
-        Wire(stage);
+        StageManager(layer, new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f));
 
         Add<MainPlayerManager>(layer, "MainPlayerManager");
         var balls = Add<MainBallManager>(layer, "MainBallManager");
@@ -350,6 +331,36 @@ sealed class MatchScene
         EngineHost.SetField(script, "windMagnification", 0.05f);
         Wire(script);
         return root;
+    }
+
+    /// <summary>The bow list with one mesh and material of each kind, as the scene holds it.</summary>
+    internal static void BowList(GameObject _main)
+    {
+        var list = Add<BowAndArrowListManager>(_main, "BowAndArrowListManager");
+        list.bowMeshList = new List<Mesh> { new Mesh() };
+        list.stringMeshList = new List<Mesh> { new Mesh() };
+        list.arrowMeshList = new List<Mesh> { new Mesh() };
+        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
+        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
+    }
+
+    /// <summary>The stage manager with a desk lane to z 10.5, its camera and the camera angles.</summary>
+    internal static MainStageManager StageManager(GameObject _layer, params Vector3[] _angles)
+    {
+        var stage = Add<MainStageManager>(_layer, "MainStageManager");
+        var lane = Child(_layer, "Lane").AddComponent<BoxCollider>();
+        lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
+        lane.size = new Vector3(2f, 0.5f, 10.5f);
+        var approach = Child(_layer, "Approach").AddComponent<BoxCollider>();
+        approach.enabled = false;
+        EngineHost.SetField(stage, "laneCollider", new MainStageManager.LaneCollider { center = lane, approach = approach });
+        var cameraRoot = Child(_layer, "CameraRoot").transform;
+        cameraRoot.position = new Vector3(0f, 2f, -3f);
+        EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
+        EngineHost.SetField(stage, "stageCamera", Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>());
+        stage.typeAAngleVec = _angles;
+        Wire(stage);
+        return stage;
     }
 
     internal static T Add<T>(GameObject _parent, string _name) where T : Component

@@ -113,12 +113,7 @@ static class RoomScene
         MatchScene.Wired<DM>(main, "DM");
         MatchScene.Add<TouchManager>(main, "TouchManager");
         MatchScene.Add<StageListManager>(main, "StageListManager").objNameList = new List<string> { "弓道場A" };
-        var list = MatchScene.Add<BowAndArrowListManager>(main, "BowAndArrowListManager");
-        list.bowMeshList = new List<Mesh> { new Mesh() };
-        list.stringMeshList = new List<Mesh> { new Mesh() };
-        list.arrowMeshList = new List<Mesh> { new Mesh() };
-        list.materialList_Color0 = new List<Material> { new Material((Shader)null) };
-        list.materialList_Color1 = new List<Material> { new Material((Shader)null) };
+        MatchScene.BowList(main);
 
         main.SetActive(true);
         EngineHost.RunUntil(() => !scenes.GetFadeFlg());
@@ -173,19 +168,7 @@ static class RoomScene
         layer.AddComponent<Scene_RealTimeGame>();
         MatchScene.Add<RealTimeGameManager>(layer, "RealTimeGameManager").gameObject.AddComponent<PhotonView>();
 
-        var stage = MatchScene.Add<MainStageManager>(layer, "MainStageManager");
-        var lane = MatchScene.Child(layer, "Lane").AddComponent<BoxCollider>();
-        lane.transform.position = new Vector3(0f, 0.25f, 5.25f);
-        lane.size = new Vector3(2f, 0.5f, 10.5f);
-        var approach = MatchScene.Child(layer, "Approach").AddComponent<BoxCollider>();
-        approach.enabled = false;
-        EngineHost.SetField(stage, "laneCollider", new MainStageManager.LaneCollider { center = lane, approach = approach });
-        var cameraRoot = MatchScene.Child(layer, "CameraRoot").transform;
-        cameraRoot.position = new Vector3(0f, 2f, -3f);
-        EngineHost.SetField(stage, "stageCameraRoot", cameraRoot);
-        EngineHost.SetField(stage, "stageCamera", MatchScene.Child(cameraRoot.gameObject, "Camera").AddComponent<Camera>());
-        stage.typeAAngleVec = new[] { new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f) };
-        MatchScene.Wire(stage);
+        MatchScene.StageManager(layer, new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f));
 
         // The target the camera work follows: MainGameManager holds it, as in the main game.
         var target = MatchScene.Child(layer, "Target");
