@@ -16,7 +16,8 @@ public class ArrowScript : MonoBehaviour
 	{
 		if ( ! SingletonCustom<SceneManager>.Instance.CheckNowScene ( SceneManager.SceneType.MAIN_GAME )
 		  && ! SingletonCustom<SceneManager>.Instance.CheckNowScene ( SceneManager.SceneType.MINI_GAME )
-		  && ! SingletonCustom<SceneManager>.Instance.CheckNowScene ( SceneManager.SceneType.CHALLENGE ) )
+		  && ! SingletonCustom<SceneManager>.Instance.CheckNowScene ( SceneManager.SceneType.CHALLENGE )
+		  && ! SingletonCustom<SceneManager>.Instance.CheckNowScene ( SceneManager.SceneType.REAL_TIME_GAME ) )
 		{
 			// Outside play scenes, for example in previews and screenshots, the arrow ignores all
 			// collisions.

@@ -173,15 +173,7 @@ sealed class MatchScene
 
         BowList(main);
 
-        var targetObj = Child(layer, "Target");
-        targetObj.tag = "Target";
-        targetObj.transform.position = new Vector3(0f, 1f, TARGET_Z);
-        // Deeper than an arrow moves in one fixed step (0.6), so no shot passes through it.
-        var targetBox = targetObj.AddComponent<BoxCollider>();
-        targetBox.size = new Vector3(1f, 1f, 1f);
-        var target = targetObj.AddComponent<MainTarget>();
-        // The centre ring is narrower than the CPU's smallest offset (0.01), so only an aimed shot gets 10.
-        target.targetList = new[] { Ring(0.008f, 10), Ring(0.06f, 9), Ring(0.12f, 7), Ring(0.18f, 5), Ring(0.3f, 3) };
+        var targetObj = AddTarget(layer);
 
         StageManager(layer, new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f));
 
@@ -212,6 +204,21 @@ sealed class MatchScene
         return scene;
     }
 
+    /// <summary>The target at z 10 with its rings, as the MAIN_GAME and REAL_TIME_GAME layers hold it.</summary>
+    public static GameObject AddTarget(GameObject _layer)
+    {
+        var targetObj = Child(_layer, "Target");
+        targetObj.tag = "Target";
+        targetObj.transform.position = new Vector3(0f, 1f, TARGET_Z);
+        // Deeper than an arrow moves in one fixed step (0.6), so no shot passes through it.
+        var targetBox = targetObj.AddComponent<BoxCollider>();
+        targetBox.size = new Vector3(1f, 1f, 1f);
+        var target = targetObj.AddComponent<MainTarget>();
+        // The centre ring is narrower than the CPU's smallest offset (0.01), so only an aimed shot gets 10.
+        target.targetList = new[] { Ring(0.008f, 10), Ring(0.06f, 9), Ring(0.12f, 7), Ring(0.18f, 5), Ring(0.3f, 3) };
+        return targetObj;
+    }
+
     /// <summary>Score of one throw (-1 while not thrown).</summary>
     public int Score(int _member, int _round)
     {
@@ -226,19 +233,24 @@ sealed class MatchScene
             && Balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 20f));
     }
 
+    public void ShootWhenAiming(Vector2 _offset)
+    {
+        WaitForAim();
+        Release(_offset);
+    }
+
     /// <summary>
     /// Releases as BallThrowUI does, aimed to land _offset from the target centre on its face:
     /// the bow's own best shot (wind included) with the offset spread over the flight.
     /// </summary>
-    public void ShootWhenAiming(Vector2 _offset)
+    public static void Release(Vector2 _offset)
     {
-        WaitForAim();
-        var bow = Balls.GetNowTurnBowAndArrow();
+        var bow = SingletonPhoton<MainBallManager>.Instance.GetNowTurnBowAndArrow();
         var data = bow.GetBestThrowData(true);
         float time = (TARGET_Z - (bow.GetArrowPos() + bow.ArrowCenter).z) / data.velocity.z;
         data.velocity += (Vector3)_offset / time;
         float speed = bow.CalcThrowData(Vector3.forward, 0f, GameDataParams.ThrowType.STRAIGHT).velocity.z;
-        Balls.NowTurnBallThrow(data.velocity / speed, 0f, GameDataParams.ThrowType.STRAIGHT);
+        SingletonPhoton<MainBallManager>.Instance.NowTurnBallThrow(data.velocity / speed, 0f, GameDataParams.ThrowType.STRAIGHT);
     }
 
     public void RunToResult()
@@ -259,6 +271,17 @@ sealed class MatchScene
         return layers;
     }
 
+    /// <summary>The effects GameUiManager shows for a shot's score.</summary>
+    internal static void RegisterShotEffects()
+    {
+        foreach (var name in new[] { "PerfectEffect", "PointTenEffect", "PointNineEffect", "PointSevenEffect", "PointFiveEffect", "PointThreeEffect", "MissEffect" })
+        {
+            var effect = EngineHost.CreatePrefab(name);
+            EngineHost.SetField(effect.AddComponent<ThrowResultEffect>(), "EFFECT_TIME", 0.2f);
+            EngineHost.RegisterResource(name, effect);
+        }
+    }
+
     static void RegisterPrefabs()
     {
         var stage = EngineHost.CreatePrefab("Stage");
@@ -269,12 +292,7 @@ sealed class MatchScene
         EngineHost.RegisterResource("UI/BallThrowUI", WiredPrefab<BallThrowUI>("BallThrowUI"));
         EngineHost.RegisterResource("UI/ScoreBoard/ScoreBoard", WiredPrefab<ScoreBoard>("ScoreBoard"));
         EngineHost.RegisterResource("UI/ScoreBoard/ScoreFrame", WiredPrefab<ScoreFrame>("ScoreFrame"));
-        foreach (var name in new[] { "PerfectEffect", "PointTenEffect", "PointNineEffect", "PointSevenEffect", "PointFiveEffect", "PointThreeEffect", "MissEffect" })
-        {
-            var effect = EngineHost.CreatePrefab(name);
-            EngineHost.SetField(effect.AddComponent<ThrowResultEffect>(), "EFFECT_TIME", 0.2f);
-            EngineHost.RegisterResource(name, effect);
-        }
+        RegisterShotEffects();
         foreach (var name in new[] { "WinEffect", "DrawEffect", "LoseEffect" })
         {
             EngineHost.RegisterResource("Effect/Result/" + name, EngineHost.CreatePrefab(name));

@@ -34,17 +34,26 @@ public class RoomMatchTests
         Assert.False(PhotonNetwork.room.IsOpen);
 
         // Two arrows in the first round, one in the last: always this seat, never the rival's.
+        // The first is aimed at the centre, the others fly wide of the target.
         var balls = SingletonPhoton<MainBallManager>.Instance;
         for (int shot = 0; shot < 3; shot++)
         {
             Assert.True(EngineHost.RunUntil(() => game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT)
                                                  && balls.CheckBallState(MainBallManager.BallState.THROW_WAIT), 10f));
             Assert.Equal(0, SingletonCustom<MainPlayerManager>.Instance.NowMemberNo);
-            balls.NowTurnBallThrow(new Vector3(0.2f, 0f, 1f), 0f, GameDataParams.ThrowType.STRAIGHT);
+            if (shot == 0)
+            {
+                MatchScene.Release(Vector2.zero);
+            }
+            else
+            {
+                balls.NowTurnBallThrow(new Vector3(0.2f, 0f, 1f), 0f, GameDataParams.ThrowType.STRAIGHT);
+            }
             EngineHost.Run(0.5f);
         }
         Assert.True(EngineHost.RunUntil(() => SingletonCustom<GameUiManager>.Instance.IsShowResult, 10f));
         var scores = SingletonCustom<ScoreManager>.Instance;
+        Assert.InRange(scores.GetScoreData(0).frameList[0].GetScore(0), 1, 10);
         Assert.Equal(0, scores.GetScoreData(0).frameList[1].GetScore(0));
         Assert.Equal(-1, scores.GetScoreData(1).frameList[0].GetScore(0));
 
@@ -171,8 +180,7 @@ static class RoomScene
         MatchScene.StageManager(layer, new Vector3(0f, 0.5f, -1f), new Vector3(-0.5f, 0.5f, -1f));
 
         // The target the camera work follows: MainGameManager holds it, as in the main game.
-        var target = MatchScene.Child(layer, "Target");
-        target.transform.position = new Vector3(0f, 1f, 10f);
+        var target = MatchScene.AddTarget(layer);
         EngineHost.SetField(MatchScene.Add<MainGameManager>(layer, "MainGameManager"), "target", target);
 
         MatchScene.Add<MainPlayerManager>(layer, "MainPlayerManager");
@@ -216,9 +224,7 @@ static class RoomScene
         EngineHost.RegisterResource("UI/BallThrowUI", MatchScene.WiredPrefab<BallThrowUI>("BallThrowUI"));
         EngineHost.RegisterResource("UI/ScoreBoard/ScoreBoard", MatchScene.WiredPrefab<ScoreBoard>("ScoreBoard"));
         EngineHost.RegisterResource("UI/ScoreBoard/ScoreFrame", MatchScene.WiredPrefab<ScoreFrame>("ScoreFrame"));
-        var miss = EngineHost.CreatePrefab("MissEffect");
-        EngineHost.SetField(miss.AddComponent<ThrowResultEffect>(), "EFFECT_TIME", 0.2f);
-        EngineHost.RegisterResource("MissEffect", miss);
+        MatchScene.RegisterShotEffects();
 
         var result = MatchScene.WiredPrefab<RealTimeResultManager>("RealTimeResultManager");
         result.AddComponent<PhotonView>();
