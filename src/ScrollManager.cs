@@ -185,13 +185,17 @@ public class ScrollManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the content at once (x kept between 0 and the end anchor).
+    /// Places the content at once (x kept between 0 and the end anchor), ending as a completed scroll.
     /// </summary>
     public void SetScrollObjPos(float _x, float _y = 0f, float _z = 0f)
     {
         isAutoScroll = false;
         scrollObj.localPosition = new Vector3(scrollObj.localPosition.x, _y, _z);
         SetX(_x);
+        if (scrollCompleteCallBack != null)
+        {
+            scrollCompleteCallBack();
+        }
     }
 
     public void SetEndAnchorPos(float _x, float _y = 0f, float _z = 0f)
