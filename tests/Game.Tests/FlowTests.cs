@@ -187,7 +187,13 @@ public class FlowTests
         Press(1);
         result.ClickLineButton();
         result.ClickTwitterButton();
-        Assert.Equal(new[] { "https://line.me/R/msg/text/?", "https://twitter.com/intent/tweet?text=" }, EngineHost.OpenedUrls);
+        // With nothing given, the share carries the store page of the platform it runs on.
+        EngineHost.Platform = RuntimePlatform.IPhonePlayer;
+        result.ClickTwitterButton();
+        EngineHost.Platform = RuntimePlatform.Android;
+        string android = System.Uri.EscapeDataString(Define.URL_ANDROID_STORE);
+        Assert.Equal(new[] { "https://line.me/R/msg/text/?" + android, "https://twitter.com/intent/tweet?text=&url=" + android,
+                             "https://twitter.com/intent/tweet?text=&url=" + System.Uri.EscapeDataString(Define.URL_IOS_STORE) }, EngineHost.OpenedUrls);
 
         // Asked again on the 10th count; rating opens the store and ends the asking.
         for (int count = 4; count < 10; count++)
