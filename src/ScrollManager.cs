@@ -91,10 +91,7 @@ public class ScrollManager : MonoBehaviour
                 }
                 else
                 {
-                    if (scrollCompleteCallBack != null)
-                    {
-                        scrollCompleteCallBack();
-                    }
+                    CompleteScroll();
                 }
             }
         }
@@ -107,10 +104,7 @@ public class ScrollManager : MonoBehaviour
             if (rate >= 1f)
             {
                 isAutoScroll = false;
-                if (scrollCompleteCallBack != null)
-                {
-                    scrollCompleteCallBack();
-                }
+                CompleteScroll();
             }
         }
 
@@ -123,6 +117,14 @@ public class ScrollManager : MonoBehaviour
     private void SetX(float _x)
     {
         scrollObj.SetLocalPositionX(Mathf.Clamp(_x, Mathf.Min(endAnchorPos.x, 0f), Mathf.Max(endAnchorPos.x, 0f)));
+    }
+
+    private void CompleteScroll()
+    {
+        if (scrollCompleteCallBack != null)
+        {
+            scrollCompleteCallBack();
+        }
     }
 
     private void StartAutoScroll(int _anchorNo)
@@ -192,10 +194,7 @@ public class ScrollManager : MonoBehaviour
         isAutoScroll = false;
         scrollObj.localPosition = new Vector3(scrollObj.localPosition.x, _y, _z);
         SetX(_x);
-        if (scrollCompleteCallBack != null)
-        {
-            scrollCompleteCallBack();
-        }
+        CompleteScroll();
     }
 
     public void SetEndAnchorPos(float _x, float _y = 0f, float _z = 0f)
