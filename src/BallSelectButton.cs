@@ -52,6 +52,8 @@ public class BallSelectButton : MonoBehaviour {
 
 	private ButtonCallBack buttonCallBack;
 
+	private bool isClickEventAdded;
+
 	public delegate void ButtonCallBack(int _no,int _bowAndArrowNo);
 
 	public void SetData(int _buttonNo,int _bowAndArrowNo ,Mesh _bowMesh, Mesh _stringMesh , Mesh _arrowMesh , Material _mat, ButtonCallBack _buttonCallBack,bool _unlock,int _unlock_other_color_num)
@@ -68,11 +70,16 @@ public class BallSelectButton : MonoBehaviour {
 		objOtherColorMark.SetActive(isOtherColor);
 		// The handler reads the fields when clicked, so it reports the values from the latest
 		// SetData.
-		frame.AddClickEvent(() =>
+		buttonCallBack = _buttonCallBack;
+		if (!isClickEventAdded)
 		{
-			// コールバックを呼び出す
-			_buttonCallBack(buttonNo,bowAndArrowNo);
-		});
+			isClickEventAdded = true;
+			frame.AddClickEvent(() =>
+			{
+				// コールバックを呼び出す
+				buttonCallBack(buttonNo,bowAndArrowNo);
+			});
+		}
 
 		// ロックの表示・非表示
 		lockObjBack.gameObject.SetActive(!_unlock);
@@ -94,11 +101,16 @@ public class BallSelectButton : MonoBehaviour {
 		isOtherColor = _unlock_other_color_num >= 1 ? true : false;
 		objOtherColorMark.SetActive(isOtherColor);
 
-		frame.AddClickEvent(() =>
+		buttonCallBack = _buttonCallBack;
+		if (!isClickEventAdded)
 		{
-			// コールバックを呼び出す
-			_buttonCallBack(buttonNo,bowAndArrowNo);
-		});
+			isClickEventAdded = true;
+			frame.AddClickEvent(() =>
+			{
+				// コールバックを呼び出す
+				buttonCallBack(buttonNo,bowAndArrowNo);
+			});
+		}
 
 		// ロックの表示・非表示
 		lockObjBack.gameObject.SetActive(!_unlock);
