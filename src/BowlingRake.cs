@@ -193,7 +193,7 @@ public class BowlingRake : MonoBehaviour
 	{
 		Debug.Log("moveType=" + moveType + (moveType == MoveType.STOP) + "pinSetterMoveType" + pinSetterMoveType + (pinSetterMoveType == PinSetterMoveType.STOP));
 
-		return pinSetterMoveType == PinSetterMoveType.STOP;
+		return moveType == MoveType.STOP && pinSetterMoveType == PinSetterMoveType.STOP;
 	}
 
 	Rigidbody RakeObj(ObjType _type)
