@@ -151,7 +151,7 @@ public class ChallengeBaloonObj : StateBaseClass
 
                 // The upward VelocityChange is applied only once, on the first started frame.
                 // After that the balloon keeps only whatever velocity the physics leaves it.
-                if (!isVertical)
+                if (!isVertical && !IS_TRANSFORM)
                 {
                     rigid.AddForce(upperMove, ForceMode.VelocityChange);
                     isVertical = true;
