@@ -23,12 +23,11 @@ public class GachaMenu : MonoBehaviour
     float intervalTime;
 
     /// <summary>
-    /// Fades the instruction text to fully transparent white over one second, so calling this hides
-    /// the text rather than revealing it.
+    /// Fades the instruction text to fully opaque white over one second, revealing it.
     /// </summary>
     public void ShowInstructionText()
     {
-        iTween.ColorTo(instructionText, iTween.Hash(iTween.PARAM_LIST.COLOR, new Color(1f, 1f, 1f, 0f), iTween.PARAM_LIST.TIME, 1f));
+        iTween.ColorTo(instructionText, iTween.Hash(iTween.PARAM_LIST.COLOR, new Color(1f, 1f, 1f, 1f), iTween.PARAM_LIST.TIME, 1f));
     }
 
     public void HideInstructionText()
