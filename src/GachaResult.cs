@@ -127,6 +127,14 @@ public class GachaResult : MonoBehaviour
         // Show always allocates a fresh array of 1 or 5 entries. Every slot is therefore null at
         // the start of each result.
         int setCount = isOnePlay ? 1 : 5;
+        if (bowAndArrowObj != null)
+        {
+            foreach (GameObject item in bowAndArrowObj)
+            {
+                if (item != null)
+                    Destroy(item);
+            }
+        }
         bowAndArrowObj = new GameObject[setCount];
 
         if (isOnePlay)
@@ -160,6 +168,7 @@ public class GachaResult : MonoBehaviour
         iTween.Stop(title, "scale");
         title.transform.SetLocalScale(0, 0);
         color.transform.localPosition = new Vector3(250, -1500, -100);
+        color.transform.localScale = new Vector3(1, 1, 1);
         paramAnchor.transform.SetLocalPositionY(-1500);
 
         //ボタンを非表示に再更新
@@ -309,6 +318,12 @@ public class GachaResult : MonoBehaviour
         // The 3D model stays inactive and serves only as a position source for the detail view. A
         // 2D thumbnail is shown in its place.
         bowAndArrowObj[index].SetActive(false);
+
+        foreach (Transform child in bowsAndArrowsAnchor[index].transform)
+        {
+            if (child.name == "BowAndArrow")
+                Destroy(child.gameObject);
+        }
 
         GameObject obj = new GameObject("BowAndArrow");
         obj.AddComponent<SpriteRenderer>();
