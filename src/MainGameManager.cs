@@ -80,6 +80,9 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     bool isWindSE;
     float windSETime;
 
+    //全ゲーム終了処理済みか
+    bool isGameEnd;
+
     /// <summary>初期化</summary>
     public void Init(System.Action _gameEndCallBack)
     {
@@ -119,6 +122,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
         gameState = GameStateType.THROW_STANDBY;
         gameEndCallBack = _gameEndCallBack;
+        isGameEnd = false;
 
         SingletonCustom<ScoreManager>.Instance.SetNowTurnBackColor(0);
 
@@ -287,12 +291,13 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             case GameStateType.THROW_RESULT:
                 //投げ終わって矢が戻ってきたらリザルトを呼びに行く
                 intervalTime -= Time.deltaTime;
-                if (intervalTime <= 0.0f)
+                if (intervalTime <= 0.0f && !isGameEnd)
                 {
-                    // When the game is over the state stays THROW_RESULT, so the end branch and
-                    // the callback run again on every later frame.
+                    // When the game is over the state stays THROW_RESULT, but the end branch and
+                    // the callback run only once.
                     if (CheckGameEnd())
                     {
+                        isGameEnd = true;
                         Debug.Log("全フレーム終了");
                         SingletonPhoton<MainBallManager>.Instance.ChangeNone();
                         SingletonCustom<ScoreManager>.Instance.ResetBackColor();
