@@ -709,6 +709,14 @@ public class MainStageManager : SingletonCustom<MainStageManager>
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutCubic
                 ));
 
+            iTween.RotateTo(stageCameraRoot.gameObject, iTween.Hash(
+                iTween.PARAM_LIST.X, cameraAngDef.x + cameraAngDefOffset.x,
+                iTween.PARAM_LIST.Y, cameraAngDef.y + cameraAngDefOffset.y,
+                iTween.PARAM_LIST.Z, cameraAngDef.z + cameraAngDefOffset.z,
+                iTween.PARAM_LIST.TIME, _aniTime,
+                iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutCubic
+                ));
+
             iTween.RotateTo(stageCamera.gameObject, iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
                 iTween.PARAM_LIST.X, cameraMoveStartRotX,
