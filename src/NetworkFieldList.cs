@@ -645,7 +645,7 @@ public class NetworkFieldList : MonoBehaviour
 			IndexBase = 29;
 			break;
 		case ACHIEVE_TYPE.CHALLENGE_AREA_CLEAR:
-			IndexBase = 50;
+			IndexBase = 52;
 			break;
 		case ACHIEVE_TYPE.ONLINE_BATTLE_WIN:
 			IndexBase = 55;
