@@ -264,8 +264,9 @@ public class NumberSpriteManager : MonoBehaviour{
             mSprite[num_count].Scale /= mSprite[num_count].Scale.x;
             mSprite[num_count].Scale *= mFontScale;
 
-            // Positions are added to rather than reset, so they build on the offsets already
-            // applied by SetNumber.
+            // Positions are reset to the running offset before the half-width shift, so the
+            // offsets applied by SetNumber are not stacked.
+            mSprite[num_count].transform.localPosition = mCalcVector3;
             mSprite[num_count].transform.AddLocalPositionX((mSprite[num_count].GetSize().x) * 0.5f);
             mCalcVector3.x += mSprite[num_count].GetSize().x + mStrSpace;
             create_string_size += mSprite[num_count].GetSize().x + mStrSpace;
@@ -367,7 +368,7 @@ public class NumberSpriteManager : MonoBehaviour{
                     if(_no < mSprite.Length){
                         // Returns the digit's transform when the index is in range; otherwise the
                         // manager's own transform.
-                        if(mSprite[_no] != null || mSprite[_no].gameObject.activeSelf){
+                        if(mSprite[_no] != null && mSprite[_no].gameObject.activeSelf){
                             return mSprite[_no].transform; 
                         }
                     }
@@ -391,7 +392,7 @@ public class NumberSpriteManager : MonoBehaviour{
             {
                 if (_no < mSprite.Length)
                 {
-                    if (mSprite[_no] != null || mSprite[_no].gameObject.activeSelf)
+                    if (mSprite[_no] != null && mSprite[_no].gameObject.activeSelf)
                     {
                         if (mSpriteType == SPRITE_TYPE.CHINESE)
                         {
@@ -425,15 +426,15 @@ public class NumberSpriteManager : MonoBehaviour{
         {
             if (_no != -1 && _no < mSprite.Length)
             {
-                if (mSprite[_no] != null || mSprite[_no].gameObject.activeSelf)
+                if (mSprite[_no] != null && mSprite[_no].gameObject.activeSelf)
                 {
                     return mSprite[_no].transform.position;
                 }
             }
             else
             {
-                // Without an index, returns the midpoint between the first sprite and the first
-                // hidden one, or the last sprite if all are shown.
+                // Without an index, returns the midpoint between the first sprite and the last
+                // shown one before the first hidden one, or the last sprite if all are shown.
                 for (int num = 0; num < mSprite.Length; num++)
                 {
                     if (mSprite[num] == null || mSprite[num].gameObject.activeSelf == false)
@@ -442,7 +443,7 @@ public class NumberSpriteManager : MonoBehaviour{
                         {
                             return transform.position;
                         }
-                        return (mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[num].transform.position) / 2.0f);
+                        return (mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[num - 1].transform.position) / 2.0f);
                     }
                     else if (num == mSprite.Length - 1)
                     {
