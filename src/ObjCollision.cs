@@ -195,9 +195,8 @@ public class ObjCollision : MonoBehaviour
 		// stayCount is set to 1 on any contact and cleared to 0 when a matching tag is touching,
 		// so isStay reads true only for a non-matching contact.
 		stayCount = 1;
-		// Runs under COLLISION_ENTER, not COLLISION_STAY, so an enter-mode object also keeps
-		// IS_COLLISION set while resting on a match.
-		if(typeColl != TYPE_COLL.COLLISION_ENTER){
+		// Runs only under COLLISION_STAY.
+		if(typeColl != TYPE_COLL.COLLISION_STAY){
 			return;
 		}
 		if(IS_BALL){
@@ -228,7 +227,7 @@ public class ObjCollision : MonoBehaviour
 
 	void OnTriggerStay(Collider _coll){
 		stayCount = 1;
-		// Unlike OnCollisionStay, this one needs TRIGGER_STAY.
+		// Like OnCollisionStay with its stay type, this one needs TRIGGER_STAY.
 		if(typeColl != TYPE_COLL.TRIGGER_STAY){
 			return;
 		}
