@@ -96,7 +96,7 @@ public class ObjEffect : MonoBehaviour
         {
             // This runs every frame while the game is started; activating an already active object
             // changes nothing.
-            particleEffect.gameObject.SetActive(true);
+            if (isEffectFailed == false) particleEffect.gameObject.SetActive(true);
             // オブジェクトをアクティブにする
             if( isObjectActive == true && objActive.activeSelf == false)
             {
