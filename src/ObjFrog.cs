@@ -129,11 +129,12 @@ public class ObjFrog : MonoBehaviour {
 	{
 		for (int i = 0; i < objCollisionList.Count; i++)
 		{
-			// Every pad still flagged jumps, with one impulse each per frame while grounded, since
-			// isCollision is never cleared.
+			// The first flagged pad triggers one jump, then no more until the frog is grounded again.
 			if (objCollisionList[i].isCollision)
 			{
 				DoJump();
+				isGround = false;
+				break;
 			}
 		}
 	}//void NormalJump()
