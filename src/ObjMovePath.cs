@@ -123,6 +123,11 @@ public class ObjMovePath : MonoBehaviour
 
         if ( isMoveStart == false)
         {
+            // 開始前に停止済みなら移動しない
+            if (isItweenStop == true)
+            {
+                return;
+            }
 
             // Starts the tween once; the path is built relative to the path object's position at
             // this moment.
