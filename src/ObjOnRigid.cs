@@ -152,21 +152,21 @@ public class ObjOnRigid : MonoBehaviour
             if (IS_COLLISION_FREEZE_X == true)
             {
                 // 座標を止める
-                _rigid.constraints = RigidbodyConstraints.FreezePositionX;
+                _rigid.constraints |= RigidbodyConstraints.FreezePositionX;
             }
 
             // Y軸固定
             if (IS_COLLISION_FREEZE_Y == true)
             {
                 // 座標を止める
-                _rigid.constraints = RigidbodyConstraints.FreezePositionY;
+                _rigid.constraints |= RigidbodyConstraints.FreezePositionY;
             }
 
             // Z軸固定
             if (IS_COLLISION_FREEZE_Z == true)
             {
                 // 座標を止める
-                _rigid.constraints = RigidbodyConstraints.FreezePositionZ;
+                _rigid.constraints |= RigidbodyConstraints.FreezePositionZ;
             }
 
             // 空気抵抗カット判定
