@@ -151,11 +151,11 @@ public class ObjRotate : MonoBehaviour
         {
             // Degrees per second equal ROT_IS_SPEED times ROT_SPEED_MAG; speed 1 with 30 turns 30
             // degrees per second. A speed of 0 never turns.
-            transform.localEulerAngles += addRotVec * Time.deltaTime * ROT_SPEED_MAG;
+            transform.Rotate(addRotVec * Time.deltaTime * ROT_SPEED_MAG, Space.Self);
         }
         else
         {
-            transform.eulerAngles += addRotVec * Time.deltaTime * ROT_SPEED_MAG;
+            transform.Rotate(addRotVec * Time.deltaTime * ROT_SPEED_MAG, Space.World);
         }
 
         // 子オブジェクトの切り離し判定

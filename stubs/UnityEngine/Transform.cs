@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space { World, Self }
+
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform parentT;
@@ -103,6 +105,11 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) Rotate(eulers);
+            else rotation = Quaternion.Euler(eulers) * rotation;
+        }
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void LookAt(Vector3 worldPosition)
