@@ -42,6 +42,7 @@ public class ObjShuffle : MonoBehaviour
     private GameObject  _rotateCenterObj;  //シャッフル演出用オブジェクト(回転軸)
     private Quaternion[] _tempRotations;//一時的に保存する。
     private bool        _isShuffleDone; //シャッフル完了のフラグ
+    private float       _rotateAngleX;  //X軸回転の累積角度
 
     void Start()
     {
@@ -111,6 +112,7 @@ public class ObjShuffle : MonoBehaviour
         {
             // The pivot is reset before reparenting so each swap spins from 0 to 180.
             _rotateCenterObj.transform.eulerAngles = new Vector3(0, 0, 0);　//シャッフル対象のゲームオブジェクトの親子関係を変える前に、回転軸の角度を統一しておく。
+            _rotateAngleX = 0;
             _shuffleMode = ShuffleMode.CALCULATE_CENTER_POS;
             return;
         }
@@ -146,16 +148,13 @@ public class ObjShuffle : MonoBehaviour
 
             if (IS_ROTATE_X)
             {
-                _rotateCenterObj.transform.eulerAngles = new Vector3(_rotateCenterObj.transform.eulerAngles.x + Time.deltaTime * _shuffleSpeed,
-                                                                        _rotateCenterObj.transform.eulerAngles.y,
-                                                                        _rotateCenterObj.transform.eulerAngles.z);
+                _rotateAngleX += Time.deltaTime * _shuffleSpeed;
+                _rotateCenterObj.transform.Rotate(Time.deltaTime * _shuffleSpeed, 0, 0);
 
                 //180ブレると、入れ替えが終わった判定にして、角度をフリーズさせ、回数をカウント、回数ごとのシャッフル択へ戻る。
-                if (_rotateCenterObj.transform.eulerAngles.x > 180)
+                if (_rotateAngleX > 180)
                 {
-                    _rotateCenterObj.transform.eulerAngles = new Vector3(180,
-                                                                         _rotateCenterObj.transform.eulerAngles.y,
-                                                                         _rotateCenterObj.transform.eulerAngles.z);
+                    _rotateCenterObj.transform.Rotate(180 - _rotateAngleX, 0, 0);
 
                     // Moving the pair back under this object freezes them in their swapped places.
                     _shuffleObjects[_shuffleTarget_1].transform.parent = this.transform;//親を空のオブジェクトに指定して、親子関係をリセットする

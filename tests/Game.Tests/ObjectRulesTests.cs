@@ -56,6 +56,34 @@ public class ObjectRulesTests
         Assert.DoesNotContain(EngineHost.Log, line => line.Contains("Exception"));
     }
 
+    [Fact]
+    public void ARotatorAndAShuffleTurnOnTheXAxisPastAQuarterTurn()
+    {
+        var wheel = new GameObject("Wheel");
+        var rotate = wheel.AddComponent<ObjRotate>();
+        EngineHost.SetField(rotate, "FREEZE_ROT_IS_Y", true);
+        EngineHost.SetField(rotate, "FREEZE_ROT_IS_Z", true);
+        EngineHost.SetField(rotate, "START_WAIT", false);
+        EngineHost.SetField(rotate, "ROT_IS_CLOCKWISE", false);
+        var root = new GameObject("Shuffle");
+        var cups = new[] { new GameObject("Cup0"), new GameObject("Cup1") };
+        cups[0].transform.position = new Vector3(0f, 0f, -1f);
+        cups[1].transform.position = new Vector3(0f, 0f, 1f);
+        var shuffle = root.AddComponent<ObjShuffle>();
+        EngineHost.SetField(shuffle, "_shuffleObjects", cups);
+        EngineHost.SetField(shuffle, "_shuffleCountPlan", 1);
+        EngineHost.SetField(shuffle, "IS_ROTATE_X", true);
+        EngineHost.SetField(shuffle, "_shuffleSpeed", 90f);
+        EngineHost.Frame();
+        shuffle.SetShuffleMode();
+
+        // 30 degrees a second for 4 s; the swap is a half turn at 90 degrees a second.
+        EngineHost.Run(4f);
+        Assert.InRange(Vector3.Angle(Vector3.up, wheel.transform.up), 115f, 125f);
+        Assert.True(shuffle.GetShuffleDone());
+        Assert.True(Vector3.Distance(new Vector3(0f, 0f, 1f), cups[0].transform.position) < 0.01f);
+    }
+
     static void Slide(string _tag)
     {
         var block = new GameObject(_tag);
