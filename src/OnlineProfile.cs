@@ -664,8 +664,14 @@ public class OnlineProfile : MonoBehaviour
             firstLoadFlg = true;
         }
 
-        // The shared server copy is overwritten before the request, so it keeps the new values
-        // even if the update fails.
+        // The shared server copy is overwritten before the request; its restricted fields are put
+        // back if the update fails.
+        var oldUserName = SingletonCustom<NiftyNetwork>.Instance.myData.userName;
+        var oldGender = SingletonCustom<NiftyNetwork>.Instance.myData.gender;
+        var oldAge = SingletonCustom<NiftyNetwork>.Instance.myData.age;
+        var oldSubject = SingletonCustom<NiftyNetwork>.Instance.myData.subject;
+        var oldClub = SingletonCustom<NiftyNetwork>.Instance.myData.club;
+        var oldAddress = SingletonCustom<NiftyNetwork>.Instance.myData.address;
         SingletonCustom<NiftyNetwork>.Instance.myData.userName = sceneOnline.myData.name;
         SingletonCustom<NiftyNetwork>.Instance.myData.kindPen = sceneOnline.myData.kindPen;
         SingletonCustom<NiftyNetwork>.Instance.myData.color = sceneOnline.myData.penColor;
@@ -688,6 +694,12 @@ public class OnlineProfile : MonoBehaviour
             //結果をもとに処理を分岐
             if (_data.result == NiftyNetwork.RESULT.ERROR)
             {
+                SingletonCustom<NiftyNetwork>.Instance.myData.userName = oldUserName;
+                SingletonCustom<NiftyNetwork>.Instance.myData.gender = oldGender;
+                SingletonCustom<NiftyNetwork>.Instance.myData.age = oldAge;
+                SingletonCustom<NiftyNetwork>.Instance.myData.subject = oldSubject;
+                SingletonCustom<NiftyNetwork>.Instance.myData.club = oldClub;
+                SingletonCustom<NiftyNetwork>.Instance.myData.address = oldAddress;
                 sceneOnline.accessDialog.Hide();
                 sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
             }
