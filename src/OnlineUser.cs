@@ -148,7 +148,7 @@ public class OnlineUser : MonoBehaviour {
 	public void SetAchieve(int _achieve1, int _achieve2, int _achieveLink) {
 
 		// 配列エラーの場合
-        if (OnlineUserData.AchiveList.Length <= _achieve1)
+        if (OnlineUserData.AchiveList.GetLength(0) <= _achieve1)
 		{
 			// Any out-of-range part resets the whole title to a default chosen by win count, so
 			// SetBattle should run first.
@@ -156,7 +156,7 @@ public class OnlineUser : MonoBehaviour {
 			_achieve2 = 0;
 			_achieveLink = 0;
 		}
-		if (OnlineUserData.AchiveList.Length <= _achieve2)
+		if (OnlineUserData.AchiveList.GetLength(0) <= _achieve2)
 		{
 			_achieve1 = OnlineUserData.CheckDefaultAchieveWinNum(win);
 			_achieve2 = 0;
