@@ -178,10 +178,9 @@ public class RealTimeGameManager : SingletonPhoton<RealTimeGameManager>
             // client's countdown ends at about the same moment despite different RPC arrival
             // times.
             time += 0.5;
-            // While the counts stay equal, this is sent again on every frame of THROW_STANDBY
-            // until a client's GameStartReady moves the state on, so StartCountdown can run more
-            // than once.
+            // The count is cleared once this is sent, so StartCountdown is sent only once.
             photonView.RPC("StartCountdown", PhotonTargets.All, time);
+            loadedPlayers = 0;
         }
     }
 
@@ -279,10 +278,12 @@ public class RealTimeGameManager : SingletonPhoton<RealTimeGameManager>
     {
         // A debug key that drops the connection, which then goes through the normal disconnect
         // path below.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             PhotonNetwork.Disconnect();
         }
+#endif
 
         //きちんと切断できているかチェック
         if (!toSelectFlg)

@@ -43,6 +43,11 @@ public class RoomMatchTests
             Assert.Equal(0, SingletonCustom<MainPlayerManager>.Instance.NowMemberNo);
             if (shot == 0)
             {
+                // The A key is no way out of a match.
+                EngineHost.SetKey(KeyCode.A, true);
+                EngineHost.Frame();
+                EngineHost.SetKey(KeyCode.A, false);
+                Assert.True(PhotonNetwork.connected);
                 MatchScene.Release(Vector2.zero);
             }
             else
@@ -76,7 +81,10 @@ public class RoomMatchTests
         Assert.Equal(1, SingletonCustom<MainPlayerManager>.Instance.MemberNum);
 
         var scores = SingletonCustom<ScoreManager>.Instance;
-        for (int foul = 1; foul <= 3; foul++)
+        // The turn's 7.5 s start once, when the match starts: the countdown is sent only once.
+        EngineHost.Run(7.6f);
+        Assert.Equal(1, scores.GetFoulCnt(0));
+        for (int foul = 2; foul <= 3; foul++)
         {
             Assert.True(EngineHost.RunUntil(() => scores.GetFoulCnt(0) == foul, 10f));
             Assert.Equal(foul == 3, scores.IsDisqualification(0));
@@ -149,8 +157,6 @@ static class RoomScene
             var game = SingletonPhoton<RealTimeGameManager>.Instance;
             return game != null && game != _previous && game.CheckGameState(RealTimeGameManager.GameStateType.THROW_WAIT);
         }, 45f));
-        // The master's start signal repeats until the first one lands; let them all land.
-        EngineHost.Run(1f);
         return SingletonPhoton<RealTimeGameManager>.Instance;
     }
 
