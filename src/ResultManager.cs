@@ -582,7 +582,7 @@ public class ResultManager : MonoBehaviour
                 GameSaveData.SetStageUnlock(GameSaveData.GetSelectStageNo(), true, true);
                 // Advances the clear count past the selected stage, so winning the same stage
                 // again no longer matches the check above.
-                GameSaveData.SetStageClearNum(GameSaveData.GetSelectStageNo() + 1, true);
+                GameSaveData.SetStageClearNum(Mathf.Max(GameSaveData.GetStageClearNum(), GameSaveData.GetSelectStageNo() + 1), true);
                 //押せないように
                 laneSelectButton.SetActive(false);
                 retryButton.SetActive(false);
