@@ -407,6 +407,7 @@ public class Scene_BallSelect : MonoBehaviour
             {
                 if (SingletonCustom<BowAndArrowListManager>.Instance.GetSelectOrder()[i] == GetSelectBallNo(nowPlayerNo))
                 {
+                    isSelected[nowPlayerNo] = false;
                     SelectBall(i, SingletonCustom<BowAndArrowListManager>.Instance.GetSelectOrder()[i], selectButton[i].IsUnlock());
                     break;
                 }
