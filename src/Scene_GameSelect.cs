@@ -66,8 +66,8 @@ public class Scene_GameSelect : MonoBehaviour {
     /// </summary>
     void LoadSingleSettingMemberNum()
     {
-        // Only strength and shot count are put back into GameSaveData. The stored memberNum is
-        // never loaded.
+        // Member number, strength and shot count are put back into GameSaveData.
+        GameSaveData.SetMemberNum(GetSingleSettingData().memberNum);
         GameSaveData.SetAiStrength(GetSingleSettingData().aiStrength, false);
         GameSaveData.SetPlayShotNum(GetSingleSettingData().frameNum);
     }
