@@ -444,7 +444,7 @@ public class ScoreBoard : MonoBehaviourExtension {
                 for (int i = 0; i < foulTexList.Length; i++) {
                     if (!foulTexList[i].activeSelf) {
                         if (i != 0) {
-                            TotalScoreFrame.SetFoulData(i + 1);
+                            TotalScoreFrame.SetFoulData(i);
                         }
                         break;
                     }
