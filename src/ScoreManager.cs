@@ -52,13 +52,17 @@ public class ScoreManager : SingletonCustom<ScoreManager>
         }
 
         /// <summary>
-        /// Only the pin count and gutter flag are stored; the spare, strike and split flags are
-        /// never set here and stay false.
+        /// The pin count and gutter flag are stored, and the strike or spare flag is set from the
+        /// pin counts; the split flag is never set here and stays false.
         /// </summary>
         public void SetData(int _throwNo,int _score, bool _isGutter, bool _lastFrame)
         {
             fallNum[_throwNo] = _score;
             isGutter[_throwNo] = _isGutter;
+            if (_throwNo == 0 || (_lastFrame && (isStrike[_throwNo - 1] || isSpare[_throwNo - 1])))
+                isStrike[_throwNo] = (_score == 10);
+            else
+                isSpare[_throwNo] = (fallNum[_throwNo - 1] + _score == 10);
         }
         /// <summary>
         // トータルスコアを取得
@@ -175,8 +179,7 @@ public class ScoreManager : SingletonCustom<ScoreManager>
         {
             frameList[_frameNo].SetData(_throwNo, _score, _isGutter, (_frameNo == frameList.Length - 1));
 
-            // The strike flag read here is never set by FrameData.SetData, so as shown the run
-            // counter resets to 0 on every throw.
+            // A strike extends the run counter; any other throw resets it to 0.
             if (frameList[_frameNo].IsStrike(_throwNo) == true)
                 continuousStrikeNum++;
             else
@@ -369,9 +372,9 @@ public class ScoreManager : SingletonCustom<ScoreManager>
             if (i > _frameNo)
                 break;
 
-            // A frame is totalled once, only when the frame before it is already totalled, so
-            // totals build up in order and are never recomputed.
-            if (scoreData[_playerNo].frameList[i].IsCompSetting() == false) // 設定がされているかどうか
+            // A frame is totalled only when the frame before it is already totalled, so totals
+            // build up in order; the current frame is totalled again on each of its throws.
+            if (scoreData[_playerNo].frameList[i].IsCompSetting() == false || i == _frameNo) // 設定がされているかどうか
             {
                 if (i == 0)
                 {

@@ -34,7 +34,7 @@ public class RoomMatchTests
         Assert.False(PhotonNetwork.room.IsOpen);
 
         // Two arrows in the first round, one in the last: always this seat, never the rival's.
-        // The first is aimed at the centre, the others fly wide of the target.
+        // The first two are aimed at the centre, the last flies wide of the target.
         var balls = SingletonPhoton<MainBallManager>.Instance;
         for (int shot = 0; shot < 3; shot++)
         {
@@ -48,6 +48,9 @@ public class RoomMatchTests
                 EngineHost.Frame();
                 EngineHost.SetKey(KeyCode.A, false);
                 Assert.True(PhotonNetwork.connected);
+            }
+            if (shot < 2)
+            {
                 MatchScene.Release(Vector2.zero);
             }
             else
@@ -59,6 +62,9 @@ public class RoomMatchTests
         Assert.True(EngineHost.RunUntil(() => SingletonCustom<GameUiManager>.Instance.IsShowResult, 10f));
         var scores = SingletonCustom<ScoreManager>.Instance;
         Assert.InRange(scores.GetScoreData(0).frameList[0].GetScore(0), 1, 10);
+        // Both arrows of the round count in its total.
+        Assert.InRange(scores.GetScoreData(0).frameList[0].GetScore(1), 1, 10);
+        Assert.Equal(scores.GetScoreData(0).frameList[0].GetScore(-1), scores.GetScoreData(0).frameList[0].GetTotalScore());
         Assert.Equal(0, scores.GetScoreData(0).frameList[1].GetScore(0));
         Assert.Equal(-1, scores.GetScoreData(1).frameList[0].GetScore(0));
 
