@@ -18,7 +18,6 @@ public class Stage_ArrangeStatues : MonoBehaviour
     const int LEFT = 1;
     const int BACK = 2;
     const int RIGHT = 3;
-    private float _rotTime;
     /// <summary>
     /// Total of quarter turns. Example: statues at 90, 180 and 0 degrees give 1 + 2 + 0 = 3.
     /// </summary>
@@ -26,11 +25,13 @@ public class Stage_ArrangeStatues : MonoBehaviour
     private ChallengeStage _challengeStage;
     private ChallengeGameManager _challengeGameManager;
     private bool _isOne;
+    private bool[] _isRotating;
 
     //ゲームの起動時最初の配置
     private void Start()
     {
         PlaceFirst();
+        _isRotating = new bool[_statues.Length];
         _challengeStage = FindObjectOfType<ChallengeStage>();
         _challengeGameManager = FindObjectOfType<ChallengeGameManager>();
     }
@@ -86,7 +87,7 @@ public class Stage_ArrangeStatues : MonoBehaviour
             // _hitcount is then raised by one.
             if (_statueButton[i]._challengeHitCheck.GetHitCnt() > _statueButton[i]._hitcount)
             {
-                if (!_statueButton[i]._isPlayEffect)
+                if (!_statueButton[i]._isPlayEffect && !_isRotating[i])
                 {
                     // Pressing the button down here is undone by the +0.1 at the end of the
                     // rotation.
@@ -94,8 +95,9 @@ public class Stage_ArrangeStatues : MonoBehaviour
                     _statueButton[i]._meshRenderer.material.SetTexture("_MainTex", _statueButton[i]._buttonOnTex);
                     _statueButton[i]._switchEffect.Play();
                     SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.SWITCH, false);
-                    // All coroutines share one _rotTime, so two rotations running at once step the
-                    // same timer.
+                    // Each coroutine keeps its own timer; a statue starts a new turn only after the
+                    // previous one has finished.
+                    _isRotating[i] = true;
                     StartCoroutine(_RotateStatue(i, _statues[i].transform.eulerAngles.y));
                     _statueButton[i]._hitcount++;
                     _statueButton[i]._isPlayEffect = true;
@@ -110,30 +112,31 @@ public class Stage_ArrangeStatues : MonoBehaviour
     
     private IEnumerator _RotateStatue(int hitNum, float oldAngle)
     {
+        float rotTime = 0f;
         while (true)
         {
-            if (_rotTime < 1f)
+            if (rotTime < 1f)
             {
-                _rotTime += Time.deltaTime;
-                if (_rotTime > 1f)
+                rotTime += Time.deltaTime;
+                if (rotTime > 1f)
                 {
-                    _rotTime = 1f;
+                    rotTime = 1f;
                 }
             }
             // LerpAngle takes the short way round, so each turn is exactly a 90 degree step over
             // about one second.
             _statues[hitNum].transform.SetEulerAnglesY(Mathf.LerpAngle(
                 oldAngle, oldAngle - 90f,
-                _rotTime
+                rotTime
                 ));
-            if (_rotTime >= 1f)
+            if (rotTime >= 1f)
             {
                 _statueButton[hitNum]._challengeHitCheck.transform.AddLocalPositionY(0.1f);
                 _statueButton[hitNum]._meshRenderer.material.SetTexture("_MainTex", _statueButton[hitNum]._buttonOffTex);
                 // Cleared so the next JudgeLose sum starts from zero.
                 _totalPlaceCount = 0;
                 JudgeWin();
-                _rotTime = 0f;
+                _isRotating[hitNum] = false;
                 yield break;
             }
             yield return null;
@@ -142,13 +145,13 @@ public class Stage_ArrangeStatues : MonoBehaviour
 
     private void JudgeWin()
     {
-        // The angles are compared exactly, and eulerAngles.y is read back after the lerp, so it
-        // must land on 0 after rounding.
-        if (_statues[0].transform.eulerAngles.y == 0)
+        // eulerAngles.y is read back after the lerp, so each angle is rounded to the nearest
+        // quarter turn before comparing.
+        if (GetQuarter(0) == FRONT)
         {
-            if (_statues[1].transform.eulerAngles.y == 0)
+            if (GetQuarter(1) == FRONT)
             {
-                if (_statues[2].transform.eulerAngles.y == 0)
+                if (GetQuarter(2) == FRONT)
                 {
                     //正面で止まったのでステージクリア
                     Scene_Challenge.isStageClear = true;
@@ -162,21 +165,22 @@ public class Stage_ArrangeStatues : MonoBehaviour
         // _isOne makes this run once per throw result and resets on LANE_RESET.
         if (_challengeGameManager.CheckGameState(ChallengeGameManager.GameStateType.THROW_RESULT) && !_isOne)
         {
+            _totalPlaceCount = 0;
             for (int i = 0; i < _statues.Length; i++)
             {
-                if (_statues[i].transform.eulerAngles.y == 0)
+                if (GetQuarter(i) == FRONT)
                 {
                     _totalPlaceCount = _totalPlaceCount;
                 }
-                else if (_statues[i].transform.eulerAngles.y == 90f)
+                else if (GetQuarter(i) == LEFT)
                 {
                     _totalPlaceCount++;
                 }
-                else if (_statues[i].transform.eulerAngles.y == 180f)
+                else if (GetQuarter(i) == BACK)
                 {
                     _totalPlaceCount+=2;
                 }
-                else if (_statues[i].transform.eulerAngles.y == 270f)
+                else if (GetQuarter(i) == RIGHT)
                 {
                     _totalPlaceCount+=3;
                 }
@@ -192,6 +196,11 @@ public class Stage_ArrangeStatues : MonoBehaviour
         {
             _isOne = false;
         }
+    }
+
+    private int GetQuarter(int index)
+    {
+        return Mathf.RoundToInt(_statues[index].transform.eulerAngles.y / 90f) % 4;
     }
 
     //ボタンクラス

@@ -157,6 +157,51 @@ public class ChallengeTests
     }
 
     [Fact]
+    public void TheStatueStageSurvivesAMissAndClearsOnceEveryStatueIsTurnedToTheFront()
+    {
+        // Three statues needing three quarter turns in all, five arrows; a button turns its statue.
+        var stage = ChallengeScene.StagePrefab(ChallengeData.ClearType.CONTACT_CHECK, 5, 99);
+        var puzzle = stage.gameObject.AddComponent<Stage_ArrangeStatues>();
+        var statues = new GameObject[3];
+        var buttons = new Stage_ArrangeStatues.StatueButton[3];
+        for (int i = 0; i < 3; i++)
+        {
+            statues[i] = MatchScene.Child(stage.gameObject, "Statue");
+            statues[i].transform.position = new Vector3(5f * (i + 1), 5f, 0f);
+            var button = MatchScene.Child(stage.gameObject, "Button");
+            button.tag = "Target";
+            button.transform.position = new Vector3(1.2f * (i - 1), 1f, 10f);
+            button.AddComponent<BoxCollider>();
+            buttons[i]._challengeHitCheck = button.AddComponent<ChallengeHitCheck>();
+            EngineHost.SetField(buttons[i]._challengeHitCheck, "IS_MOMENT", true);
+            EngineHost.SetField(buttons[i]._challengeHitCheck, "IS_BALL_CHECK", true);
+            buttons[i]._meshRenderer = button.AddComponent<MeshRenderer>();
+            buttons[i]._meshRenderer.material = new Material(Shader.Find("Standard"));
+            buttons[i]._switchEffect = button.AddComponent<ParticleSystem>();
+        }
+        EngineHost.SetField(puzzle, "_statues", statues);
+        EngineHost.SetField(puzzle, "_statueButton", buttons);
+        EngineHost.SetField(puzzle, "_stocks", 3);
+        var scene = ChallengeScene.Open(stage);
+        scene.CloseDescription();
+
+        scene.Shoot(new Vector3(3f, 1f, 10f));
+        for (int turn = 0; turn < 3; turn++)
+        {
+            var placed = UnityEngine.Object.FindObjectOfType<Stage_ArrangeStatues>();
+            var onStage = EngineHost.GetField<GameObject[]>(placed, "_statues");
+            int i = Array.FindIndex(onStage, statue => Mathf.RoundToInt(statue.transform.eulerAngles.y) % 360 != 0);
+            scene.Shoot(new Vector3(1.2f * (i - 1), 1f, 10f));
+            Assert.False(Scene_Challenge.isStageOnceFailed);
+            EngineHost.Run(1.5f);
+        }
+        scene.WaitForResult();
+        Assert.True(Scene_Challenge.isStageClear);
+        Assert.False(Scene_Challenge.isStageOnceFailed);
+        ChallengeScene.NoExceptions();
+    }
+
+    [Fact]
     public void NextGoesToTheFollowingStageThenToTheNextAreaOnceFourAreClearedElseBackToTheSelect()
     {
         ChallengeScene.Open(ChallengeScene.StagePrefab(ChallengeData.ClearType.SPLIT, 1, 1));
