@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The challenge (J14): Scene_Challenge's layer as SceneManager builds it on NextScene(CHALLENGE),
+// The challenge: Scene_Challenge's layer as SceneManager builds it on NextScene(CHALLENGE),
 // with the stage prefab ChallengeStageData loads and every arrow flown in the engine stand-in.
 [Collection("Engine")]
 public class ChallengeTests

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The flows around the match (J5, J9, J11, J12, J22, J23): the main game as MatchScene builds it,
+// The flows around the match: the main game as MatchScene builds it,
 // driven by touches, the back key and the screens' buttons.
 [Collection("Engine")]
 public class FlowTests

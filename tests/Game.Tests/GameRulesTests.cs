@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Rules of the first commit's D-M files that an audit mend changed.
+// Match rules: the Perfect effect goes by the shooter's own total.
 [Collection("Engine")]
 public class GameRulesTests
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The match (J5-J10): the main game's managers in the MAIN_GAME layer, SceneManager opening
+// The match: the main game's managers in the MAIN_GAME layer, SceneManager opening
 // MAIN_GAME, and every shot flown by BowAndArrowScript in the engine stand-in's physics.
 [Collection("Engine")]
 public class MatchTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Challenge stage gimmicks (J14) as a stage prefab joins them: sensors, shelves and moving objects.
+// Challenge stage gimmicks as a stage prefab joins them: sensors, shelves and moving objects.
 [Collection("Engine")]
 public class ObjectRulesTests
 {

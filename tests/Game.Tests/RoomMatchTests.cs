@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The real-time room match (J20): ROOM_MATCH and REAL_TIME_GAME as SceneManager builds their layers,
+// The real-time room match: ROOM_MATCH and REAL_TIME_GAME as SceneManager builds their layers,
 // over the Photon stand-in: one client, the master (player ID 1). Another player's seat arrives as
 // its client's AddPlayer RPC would; that player is not in the room when the match starts.
 [Collection("Engine")]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Rules of the scene screens that an audit mend rests on.
+// Rules of the scene screens.
 [Collection("Engine")]
 public class SceneRulesTests
 {
