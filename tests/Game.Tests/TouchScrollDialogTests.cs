@@ -4,11 +4,11 @@ using Xunit;
 
 // Touches on objects (TouchManager and the buttons on it), the paging scroll and the simple dialog.
 [Collection("Engine")]
-public class CoreBTests
+public class TouchScrollDialogTests
 {
     private readonly Camera cam;
 
-    public CoreBTests()
+    public TouchScrollDialogTests()
     {
         EngineHost.Reset();
         // A UI camera with 1 world unit per pixel, looking at z = 0.
