@@ -133,8 +133,6 @@ public class Stage_ArrangeStatues : MonoBehaviour
             {
                 _statueButton[hitNum]._challengeHitCheck.transform.AddLocalPositionY(0.1f);
                 _statueButton[hitNum]._meshRenderer.material.SetTexture("_MainTex", _statueButton[hitNum]._buttonOffTex);
-                // Cleared so the next JudgeLose sum starts from zero.
-                _totalPlaceCount = 0;
                 JudgeWin();
                 _isRotating[hitNum] = false;
                 yield break;
