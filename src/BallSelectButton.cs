@@ -68,18 +68,7 @@ public class BallSelectButton : MonoBehaviour {
 		// it.
 		isOtherColor = _unlock_other_color_num >= 1 ? true : false;
 		objOtherColorMark.SetActive(isOtherColor);
-		// The handler reads the fields when clicked, so it reports the values from the latest
-		// SetData.
-		buttonCallBack = _buttonCallBack;
-		if (!isClickEventAdded)
-		{
-			isClickEventAdded = true;
-			frame.AddClickEvent(() =>
-			{
-				// コールバックを呼び出す
-				buttonCallBack(buttonNo,bowAndArrowNo);
-			});
-		}
+		SetCallBack(_buttonCallBack);
 
 		// ロックの表示・非表示
 		lockObjBack.gameObject.SetActive(!_unlock);
@@ -101,6 +90,24 @@ public class BallSelectButton : MonoBehaviour {
 		isOtherColor = _unlock_other_color_num >= 1 ? true : false;
 		objOtherColorMark.SetActive(isOtherColor);
 
+		SetCallBack(_buttonCallBack);
+
+		// ロックの表示・非表示
+		lockObjBack.gameObject.SetActive(!_unlock);
+
+		//VIPの場合はロックの色を金色に変更する
+		if (GameDataParams.BALL_UNLOCK_DESC.ContainsKey(bowAndArrowNo))
+		{
+			lockObj.TextureName = lockObj.TextureName.Replace("0", "1");
+		}
+	}
+
+	/// <summary>
+	/// The click handler is added once and reads the fields when clicked, so it reports the values
+	/// and callback from the latest SetData.
+	/// </summary>
+	private void SetCallBack(ButtonCallBack _buttonCallBack)
+	{
 		buttonCallBack = _buttonCallBack;
 		if (!isClickEventAdded)
 		{
@@ -110,15 +117,6 @@ public class BallSelectButton : MonoBehaviour {
 				// コールバックを呼び出す
 				buttonCallBack(buttonNo,bowAndArrowNo);
 			});
-		}
-
-		// ロックの表示・非表示
-		lockObjBack.gameObject.SetActive(!_unlock);
-
-		//VIPの場合はロックの色を金色に変更する
-		if (GameDataParams.BALL_UNLOCK_DESC.ContainsKey(bowAndArrowNo))
-		{
-			lockObj.TextureName = lockObj.TextureName.Replace("0", "1");
 		}
 	}
 
