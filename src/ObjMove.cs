@@ -237,10 +237,7 @@ public class ObjMove : MonoBehaviour
                         // ゆっくり回転方向を向く
                         if (lookRotSpeed > 0)
                         {
-                            // Interpolates from this object's rotation, not rotObj's, so
-                            // lookRotSpeed is a fraction from 0 to 1 of the way from this object's
-                            // rotation.
-                            rotObj.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(new Vector3(moveDir.x, 0.0f, moveDir.z)), lookRotSpeed);
+                            rotObj.transform.rotation = Quaternion.Slerp(rotObj.transform.rotation, Quaternion.LookRotation(new Vector3(moveDir.x, 0.0f, moveDir.z)), lookRotSpeed);
                         }
                         // 進行方向に向く
                         else

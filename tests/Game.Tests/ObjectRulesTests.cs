@@ -57,6 +57,25 @@ public class ObjectRulesTests
     }
 
     [Fact]
+    public void ARotateOnlyMoverTurnsItsRotateObjectStepByStepToFaceTheWayItMoves()
+    {
+        var point = new GameObject("Point");
+        point.transform.position = new Vector3(5f, 0f, 0f);
+        var mover = new GameObject("Mover");
+        var body = new GameObject("Body");
+        body.transform.parent = mover.transform;
+        var move = mover.AddComponent<ObjMove>();
+        EngineHost.SetField(move, "moveTarget", new[] { point.transform });
+        EngineHost.SetField(move, "START_WAIT", false);
+        EngineHost.SetField(move, "LOOK_AT_TARGET_ROT_ONLY", true);
+        EngineHost.SetField(move, "rotObj", body.transform);
+        EngineHost.SetField(move, "lookRotSpeed", 0.1f);
+
+        EngineHost.Run(1f);
+        Assert.True(Vector3.Angle(Vector3.right, body.transform.forward) < 1f);
+    }
+
+    [Fact]
     public void ARotatorAndAShuffleTurnOnTheXAxisPastAQuarterTurn()
     {
         var wheel = new GameObject("Wheel");
