@@ -182,13 +182,12 @@ public class Scene_MainGame : StateBaseClass {
 			}
 		}
 		else {
-			// The flag is never cleared in this class, so the disconnect check runs on the first
-			// return only.
+			// The flag is set once the dialog is shown, so the disconnect dialog opens only once.
 			if(GameSaveData.CheckSelectGameMode(GameSaveData.MainGameMode.NETWORK) && !this.isShowCutNetworkDialog) {
-				this.isShowCutNetworkDialog = true;
 				// Being away 60 s or more ends the match with a dialog that returns to the title;
 				// 45 s away continues play. Game-level pause holds play until then.
 				if((System.DateTime.Now - this.saveTime).TotalSeconds >= 60.0f) {
+					this.isShowCutNetworkDialog = true;
 					SingletonCustom<DM>.Instance.OpenDialog(
 						DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります",
 						DM.PARAM_LIST.SHOW_BACK_FADE, true,

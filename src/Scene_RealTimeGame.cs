@@ -246,11 +246,11 @@ public class Scene_RealTimeGame : StateBaseClass {
             if (GameSaveData.CheckSelectGameMode(GameSaveData.MainGameMode.NETWORK)
                 && !isShowCutNetworkDialog)
             {
-                isShowCutNetworkDialog = true;
                 System.TimeSpan timeDiff = System.DateTime.Now - saveTime;
 
                 if (60.0 <= timeDiff.TotalSeconds)
                 {
+                    isShowCutNetworkDialog = true;
                     SingletonCustom<DM>.Instance.OpenDialog
                         (
                          DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります",

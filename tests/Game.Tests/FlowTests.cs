@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The flows around the match: the main game as MatchScene builds it,
-// driven by touches, the back key and the screens' buttons.
+// driven by touches, the back key, leaving the app and the screens' buttons.
 [Collection("Engine")]
 public class FlowTests
 {
@@ -165,6 +165,25 @@ public class FlowTests
         Assert.Equal(-1, scene.Score(0, 0));
         scene.WaitForAim();
         Assert.Equal(0, scene.Players.NowMemberNo);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void InANetworkMatchAShortTimeAwayPlaysOnAndALaterMinuteAwayEndsItWithTheDialog()
+    {
+        // The network score boards show each player's profile.
+        EngineHost.RegisterResource("UI/ScoreBoard/UserDataFrame", MatchScene.WiredPrefab<UserDataFrame>("UserDataFrame"));
+        new GameObject("NiftyNetwork").AddComponent<NiftyNetwork>();
+        MatchScene.Open(GameSaveData.MainGameMode.NETWORK, 2, 1);
+        var match = UnityEngine.Object.FindObjectOfType<Scene_MainGame>();
+        EngineHost.ApplicationPause(true);
+        EngineHost.ApplicationPause(false);
+        Assert.False(SingletonCustom<DM>.Instance.IsOpen());
+
+        EngineHost.ApplicationPause(true);
+        EngineHost.SetField(match, "saveTime", System.DateTime.Now.AddSeconds(-61));
+        EngineHost.ApplicationPause(false);
+        Assert.StartsWith("通信が切断されました", DialogText());
         NoExceptions();
     }
 
