@@ -28,8 +28,9 @@ public class OnlineSelectList : MonoBehaviour {
 
 		// ペンが存在しない場合
 		if (GameDataParams.GetBallNum() <= _index) {
-			// Index is stored before this check, so GetIndex still returns an out-of-range value
-			// and the previous model stays shown.
+			// The cell is hidden, as the list hides slots with no pen, so its old model and
+			// out-of-range index can't be picked.
+			gameObject.SetActive(false);
 			return;	// 処理を行わない
 		}
 
